@@ -1,0 +1,13 @@
+namespace SharedPages;
+
+/// <summary>
+/// Placeholder with an empty Execute; it holds no behaviour.
+/// </summary>
+public class _Imports
+{
+
+    protected void Execute()
+    {
+    }
+
+}
