@@ -20,7 +20,7 @@ public class ImageService
     /// <summary>
     /// All requests below use ProdURL; UatURL is never read in this class.
     /// </summary>
-    string ProdURL = "https://adminapi-prod.example/api";
+    public static string ProdURL { get; set; } = "https://adminapi-prod.example/api";
     string UatURL = "https://adminapi-uat.example/api";
 
     public ImageService(HttpClient httpClient)
@@ -134,7 +134,7 @@ public class ImageService
         {
             var requestBody = new { entity, device, id };
 
-            var response = await _httpClient.PostAsJsonAsync("https://adminapi-prod.example/api/clicklogs", requestBody);
+            var response = await _httpClient.PostAsJsonAsync($"{ProdURL}/clicklogs", requestBody);
 
             if (response.StatusCode == System.Net.HttpStatusCode.Created)
             {

@@ -9,6 +9,7 @@ namespace SharedPages.Data
     public class ConvertImageToBase64
     {
         private static readonly HttpClient httpClient = new HttpClient();
+        public static string ImageHost { get; set; } = "https://images.example";
 
         /// <summary>
         /// Returns the downloaded image as base64 text. Returns null if the server answers with an
@@ -18,7 +19,7 @@ namespace SharedPages.Data
         {
             string encodedImageName = Uri.EscapeDataString(imageName);
             // imageName is put straight after the host, so it has to start with "/".
-            string imageUrl = $"https://images.example{imageName}";
+            string imageUrl = $"{ImageHost}{imageName}";
 
             using HttpClient httpClient = new HttpClient();
             try

@@ -1,7 +1,6 @@
 using IndexedDB.Blazor;
 using Microsoft.AspNetCore.Components;
 using Microsoft.JSInterop;
-using SharedPages.Components;
 using SharedPages.Data;
 using SharedPages.Data.Interface;
 using SharedPages.Data.model;

@@ -3,7 +3,6 @@ using Microsoft.AspNetCore.Components.Forms;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
 using Microsoft.JSInterop;
-using SharedPages.Components;
 using SharedPages.Models;
 using SharedPages.Enums;
 using SharedPages.Data.Interface;

@@ -9,7 +9,6 @@ using SharedPages.Data.Interface;
 using SharedPages.Interface;
 using SharedPages.Models;
 using SharedPages.Shared;
-using SharedPages.States;
 using System.Text.Json;
 
 namespace SharedPages.Pages.Calculations.Aorta;

@@ -13,7 +13,6 @@ namespace SharedPages.Pages.Calculations.Arotic_Valve
     using SharedPages.Data.Interface;
     using SharedPages.Models;
     using SharedPages.Interface;
-    using global::Shared.Services;
 
     public partial class AREroaPisaMethod
     {

@@ -3,7 +3,6 @@ using Microsoft.AspNetCore.Components;
 using Microsoft.JSInterop;
 using SharedPages.Data.Interface;
 using SharedPages.Interface;
-using SharedPages.Pages.Calculations.Pediatric;
 
 namespace SharedPages.Pages.Calculations.Arotic_Valve
 {

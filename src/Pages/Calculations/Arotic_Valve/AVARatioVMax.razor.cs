@@ -9,7 +9,6 @@ using SharedPages.Data.Interface;
 using SharedPages.Interface;
 using SharedPages.Models;
 using SharedPages.Models.Arotic_Valve;
-using SharedPages.Models.Strain_Analysis;
 using SharedPages.Shared;
 using static SharedPages.Data.Interface.IService;
 

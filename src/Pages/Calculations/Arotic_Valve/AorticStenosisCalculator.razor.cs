@@ -1,6 +1,7 @@
 using Microsoft.AspNetCore.Components;
 using Microsoft.JSInterop;
 using SharedPages;
+using IndexedDB.Blazor;
 using SharedPages.Data;
 using SharedPages.Data.Interface;
 using SharedPages.Interface;

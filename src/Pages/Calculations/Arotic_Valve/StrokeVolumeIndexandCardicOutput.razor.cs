@@ -7,11 +7,8 @@ using Microsoft.JSInterop;
 using SharedPages.Data;
 using SharedPages.Data.Interface;
 using SharedPages.Interface;
-using SharedPages.Migrations;
 using SharedPages.Models;
 using SharedPages.Models.Arotic_Valve;
-using SharedPages.Models.Arotic_Valve.SharedPages.Models.Arotic_Valve;
-using SharedPages.Models.Shared;
 using SharedPages.Shared;
 
 namespace SharedPages.Pages.Calculations.Arotic_Valve

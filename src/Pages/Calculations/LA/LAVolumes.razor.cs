@@ -8,7 +8,6 @@ using SharedPages.Data;
 using SharedPages.Data.Interface;
 using SharedPages.Interface;
 using SharedPages.Models;
-using SharedPages.Models.Constants;
 using SharedPages.Models.Enums;
 using SharedPages.Shared;
 using System;

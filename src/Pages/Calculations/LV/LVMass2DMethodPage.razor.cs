@@ -8,10 +8,9 @@ using Microsoft.JSInterop;
 using Microsoft.VisualBasic;
 using SharedPages.Shared;
 using SharedPages.Models;
-using Blazored.Toast.Services;
 using System.Globalization;
 using SharedPages.Data;
-using UserDetails = SharedPages.Models.UserDetail;
+using UserDetails = SharedPages.UserDetails;
 
 
 namespace SharedPages.Pages.Calculations.LV

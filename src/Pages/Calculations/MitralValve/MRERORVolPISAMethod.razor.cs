@@ -6,8 +6,6 @@ using Microsoft.AspNetCore.Components.Web;
 using Microsoft.JSInterop;
 using SharedPages.Data;
 using SharedPages.Data.Interface;
-using SharedPages.JSClass;
-using SharedPages.Services.Calculations;
 using SharedPages.Shared;
 using System;
 using System.Linq;

@@ -7,8 +7,6 @@ using SharedPages.Models.Mitral_Valve;
 using IndexedDB.Blazor;
 using SharedPages.Data;
 using static System.Net.WebRequestMethods;
-using SharedPages.Helpers;
-using SharedPages.Service.ResetService;
 using System.Linq;
 
 namespace SharedPages.Pages.Calculations.MitralValve

@@ -2,35 +2,19 @@ using Microsoft.AspNetCore.Components.Forms;
 using Microsoft.JSInterop;
 using Microsoft.AspNetCore.Components;
 using SharedPages.Models.Prosthetic_Valve;
-using static SharedPages.Enum.CalculationsEnum;
 using System;
 using System.Threading.Tasks;
 using SharedPages.Shared;
 using SharedPages.Models;
-using Microsoft.EntityFrameworkCore;
 using SharedPages.Data.Interface;
 using System.Text.Encodings.Web;
 using SharedPages.Data;
 using Microsoft.AspNetCore.Components.Web;
-using SharedPages.Data.Models.FormsDb;
-using SharedPages.Data.Models.ControllerModel;
-using SharedPages.Data.Models.LocalDb;
 using static System.Net.Mime.MediaTypeNames;
 using IndexedDB.Blazor;
-using ApexCharts;
-using AutoMapper;
 using SharedPages.Interface;
-using SharedPages.Data.Services.LocalDbService.Interface;
 using SQLite;
-using SharedPages.Pages.HelperClass;
-using ABI.Property.Control;
-using Masuit.Tools;
-using Microsoft.IdentityModel.Tokens;
-using SharedPages.Data.SqliteDb;
-using Blazored.Toast.Services;
-using SharedPages.ApiServices;
 using Microsoft.AspNetCore.Http;
-using SharedPages.Controllers;
 
 namespace SharedPages.Pages.Calculations.ProstheticValve
 {

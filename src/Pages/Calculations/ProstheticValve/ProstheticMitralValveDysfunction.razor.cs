@@ -4,7 +4,6 @@ using IndexedDB.Blazor;
 using Microsoft.AspNetCore.Components;
 using Microsoft.JSInterop;
 using SharedPages.Interface;
-using SharedPages.StateContainer;
 
 namespace SharedPages.Pages.Calculations.ProstheticValve
 {

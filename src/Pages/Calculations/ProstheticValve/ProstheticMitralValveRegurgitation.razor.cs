@@ -2,19 +2,13 @@ using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
 using Microsoft.JSInterop;
-using SharedPages.Components;
 using SharedPages.Data.Interface;
 using SharedPages.Interface;
-using SharedPages.JsInterop;
 using SharedPages.Shared;
 using System;
 using System.Text.Json;
 using System.Threading.Tasks;
 using IndexedDB.Blazor;
-using SharedPages.BravevexDbContext.Models;
-using SharedPages.Components.ReusableComponent;
-using SharedPages.ViewModel;
-using SharedPages.ScientificResorces;
 
 namespace SharedPages.Pages.Calculations.ProstheticValve
 {

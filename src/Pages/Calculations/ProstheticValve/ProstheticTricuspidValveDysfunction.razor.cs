@@ -4,8 +4,6 @@ using Microsoft.JSInterop;
 using SharedPages.Data.Interface;
 using SharedPages.Interface;
 using SharedPages.Pages;
-using SharedPages.Pages.CommonQuestionAnswer;
-using SharedPages.Pages.SharedModel;
 using SharedPages.Shared;
 
 namespace SharedPages.Pages.Calculations.ProstheticValve

@@ -3,8 +3,6 @@ using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.JSInterop;
 using SharedPages.Interface;
 using SharedPages.Pages;
-using SharedPages.Pages.CommonQuestionAnswer;
-using SharedPages.Pages.SharedModel;
 using SharedPages.Shared;
 
 namespace SharedPages.Pages.Calculations.ProstheticValve

@@ -1,4 +1,3 @@
-using Blazored.Toast.Services;
 using IndexedDB.Blazor;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Forms;

@@ -2,11 +2,7 @@ using IndexedDB.Blazor;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.JSInterop;
-using SharedPages.Components.General;
 using SharedPages.Interface;
-using SharedPages.Model;
-using SharedPages.Model.General;
-using SharedPages.Store;
 using System.Net.Http.Json;
 using System.Text.Json;
 

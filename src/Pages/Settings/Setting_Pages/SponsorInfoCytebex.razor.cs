@@ -11,6 +11,7 @@ namespace SharedPages.Pages.Settings.Setting_Pages
     /// Sponsor page that picks between an in-app mail action and a mailto link based on the host
     /// reported by JS interop.
     /// </summary>
+    [Route("/sponsor-information-cytebex")]
     public class SponsorInfoCytebex : ComponentBase
     {
 
