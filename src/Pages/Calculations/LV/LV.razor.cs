@@ -375,6 +375,11 @@ namespace SharedPages.Pages.Calculations.LV
         {
             LviddInput = LvidsInput = BSAInput = false;
 
+            if (UserDetail == null)
+            {
+                UserDetail = new UserDetails();
+            }
+
             if (form.LVIDd != null)
             {
                 // Only LVIDd is written to the stored record. LVIDs is never persisted, so it is
@@ -418,11 +423,6 @@ namespace SharedPages.Pages.Calculations.LV
             // Height, Weight and BSA are copied from the form into the record, with missing values
             // stored as 0, and saved on every recalculation.
             double Height = 0, Weight = 0, BSA = 0;
-            if (UserDetail == null)
-            {
-                UserDetail = new UserDetails();
-            }
-
             if (UserDetail != null)
             {
                 if (form.BsaForm.Height != null)
