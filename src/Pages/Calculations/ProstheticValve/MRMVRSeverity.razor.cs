@@ -1125,7 +1125,7 @@ namespace SharedPages.Pages.Calculations.ProstheticValve
             builder.AddAttribute(4, "DbService", SqliteDb);
             builder.AddAttribute(5, "DbFactory", IndexedDb);
             builder.AddAttribute(6, "Title", "Algorithm for the integration of multiple parameters of MR severity after MVR");
-            builder.AddAttribute(7, "FormulaMainListId", 60);
+            builder.AddAttribute(7, "FormulaMainListId", 61);
             builder.AddAttribute(8, "TitleContainerClass", "ar-serverity-background");
             builder.CloseComponent();
 

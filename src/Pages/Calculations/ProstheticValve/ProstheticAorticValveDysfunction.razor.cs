@@ -15,6 +15,7 @@ using System.Threading.Tasks;
 
 namespace SharedPages.Pages.Calculations.ProstheticValve
 {
+    [Route("/prosthetic-aortic-dysfunction")]
     public class ProstheticAorticValveDysfunction : ComponentBase
     {
         private const string RangeWarningText = "Recommend verifying the accuracy of measurements entered, as they are significantly outside of the normal range.";

@@ -9,10 +9,9 @@ namespace SharedPages.Pages.Calculations.ProstheticValve
 {
     /// <summary>
     /// Grades prosthetic tricuspid regurgitation as mild, moderate or severe. It uses the same
-    /// Header, menu and device-probe pattern as ProstheticTricuspidValveDysfunction. This file
-    /// declares no Route attribute, so the page is only reachable if it is routed or embedded
-    /// elsewhere.
+    /// Header, menu and device-probe pattern as ProstheticTricuspidValveDysfunction.
     /// </summary>
+    [Route("/prosthetic-tr-tvr")]
     public class ProstheticTricuspidValveRegurgitation: ComponentBase
     {
         /// <summary>
@@ -106,8 +105,8 @@ namespace SharedPages.Pages.Calculations.ProstheticValve
             builder.AddAttribute(5, "DbService", DbService);
             builder.AddAttribute(6, "DbFactory", DbFactory);
             builder.AddAttribute(7, "Title", "Prosthetic tricuspid valve regurgitation");
-            // 49 is this page's Header id. It must differ from the 56 used by the stenosis page.
-            builder.AddAttribute(8, "FormulaMainListId", 49);
+            // 59 is this page's Header id. It must differ from the 56 used by the stenosis page.
+            builder.AddAttribute(8, "FormulaMainListId", 59);
             builder.CloseComponent();
 
             builder.AddMarkupContent(9, "\r\n\r\n    ");

@@ -217,10 +217,10 @@ namespace SharedPages.Pages.Calculations.ProstheticValve
             CalculatorState = "";
             if (UserDetail != null)
             {
-                UserDetail.PR_LVOTDiameter = null;
-                UserDetail.PR_LVOTVTI = null;
-                UserDetail.PR_RVOTDiameter = null;
-                UserDetail.PR_RVOTVTI = null;
+                UserDetail.PM_LVOTDiameter = null;
+                UserDetail.PM_LVOTVTI = null;
+                UserDetail.PM_LVDistolic = null;
+                UserDetail.PM_LVSystolic = null;
                 await UpdateUserDetail();
             }
             RVolString = "";

@@ -268,7 +268,7 @@ namespace SharedPages.Pages.Calculations.TV
 			builder.AddComponentParameter(2, "DbService", db);
 			builder.AddComponentParameter(3, "DbFactory", DbFactory);
 			builder.AddComponentParameter(4, "Title", "TR EROA and RVol by PISA method");
-			builder.AddComponentParameter(5, "FormulaMainListId", 24);
+			builder.AddComponentParameter(5, "FormulaMainListId", 35);
 			builder.CloseComponent();
 
 			builder.OpenElement(6, "div");
