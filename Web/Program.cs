@@ -38,4 +38,25 @@ if (!string.IsNullOrEmpty(cultureName))
     CultureInfo.DefaultThreadCurrentUICulture = culture;
 }
 
+// Once its server calls are used up, the bottom bar picks its banner from the browser store "ElleTec":
+// fill the store with the ad service's banners (their images as base64) while the app starts.
+_ = StoreBanners();
+
 await host.RunAsync();
+
+async Task StoreBanners()
+{
+    var banners = await host.Services.GetRequiredService<ImageService>().GetHomeWebImagesAsync();
+    foreach (var banner in banners)
+    {
+        banner.CustomId = banner.Id;
+        banner.Image = await new ConvertImageToBase64().GetImageAsBase64Async(banner.Image);
+    }
+    using var db = await host.Services.GetRequiredService<IIndexedDbFactory>().Create<ElleTecDB>("ElleTec", 2);
+    db.Images.Clear();
+    foreach (var banner in banners.Where(x => x.Image != null))
+    {
+        db.Images.Add(banner);
+    }
+    await db.SaveChanges();
+}
