@@ -260,8 +260,8 @@ namespace SharedPages.Pages.Calculations.PV
 
         public async Task ResetAllValues()
         {
-            // A fresh model blanks all inputs and results; the out-of-range flags are left as they
-            // were until the next calculation.
+            // A fresh model blanks all inputs and results; the emptied fields show no warning.
+            RvotDInput = RvotVTIInput = LvotDInput = LvotVTIInput = false;
             form = new PulmonicinsufficiencyregurgitantvolumeModel();
             StateHasChanged();
 
