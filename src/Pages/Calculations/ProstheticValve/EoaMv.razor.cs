@@ -381,10 +381,9 @@ namespace SharedPages.Pages.Calculations.ProstheticValve
                 eoaValue = (form.LVOTD > 0 && IsDiameter) ? ((0.785 * LVOTArea) * MVVTIByLVOTVTI) : (form.LVOTArea * MVVTIByLVOTVTI);
                 form.EOA = Math.Round((double)eoaValue, 1, MidpointRounding.AwayFromZero);
                 // The index divides the unrounded EOA by BSA, so it can differ slightly from
-                // dividing the displayed EOA. A null BSA makes the index null, and the rounding
-                // cast below then throws.
+                // dividing the displayed EOA. A null BSA makes the index null: no index, no grade.
                 var indexEOA = eoaValue / form.BsaValue;
-                form.IndexEOA = Math.Round((double)indexEOA, 2, MidpointRounding.AwayFromZero);
+                form.IndexEOA = indexEOA == null ? null : Math.Round((double)indexEOA, 2, MidpointRounding.AwayFromZero);
                 // The grading compares the unrounded index, so a value such as 0.905 with BMI 30
                 // matches none of the first three branches and falls through to the "provide BMI"
                 // message.
@@ -414,7 +413,7 @@ namespace SharedPages.Pages.Calculations.ProstheticValve
                 }else
                 {
                     // Any other BMI, including no selection, produces no severity grade.
-                    form.IndexEOARange = "For diagnosis based on indexed EOA, please provide the patient’s BMI";
+                    form.IndexEOARange = indexEOA == null ? "" : "For diagnosis based on indexed EOA, please provide the patient’s BMI";
                 }
             }
             else
