@@ -1094,6 +1094,7 @@ namespace SharedPages.Pages.Calculations.ProstheticValve
             MitralVTIInput = false;
             MitralDiameterInput = false;
             AlgoState = "";
+            ResultState = "";
             MildState = "";
             Square = null;
 
