@@ -793,7 +793,7 @@ namespace SharedPages.Pages.Calculations.ProstheticValve
             builder.AddAttribute(31, "stroke-width", "2");
             builder.AddAttribute(32, "fill", "#aaa8a8");
             builder.AddAttribute(33, "data-toggle", "modal");
-            builder.AddAttribute(34, "data-target", "#prFractionCalculatorModal");
+            builder.AddAttribute(34, "data-target", "#prostheticFractionCalculatorModal");
             builder.AddAttribute(35, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, ValidRegurgitantModal));
             builder.AddAttribute(36, "class", methodClass);
             builder.AddMarkupContent(37, SvgMethodButtonShape);
