@@ -6,11 +6,21 @@ namespace SharedPages
     /// </summary>
     public class ResetFormService
     {
-        public event Action ResetRequested;
+        private Action resetRequested;
+
+        /// <summary>
+        /// Each page subscribes when it opens and never unsubscribes, so a new subscriber replaces
+        /// the last one: RESET clears only the page on screen, not the pages left before it.
+        /// </summary>
+        public event Action ResetRequested
+        {
+            add => resetRequested = value;
+            remove => resetRequested -= value;
+        }
 
         public void CallRequestReset()
         {
-            ResetRequested?.Invoke();
+            resetRequested?.Invoke();
         }
     }
 }

@@ -1,6 +1,7 @@
 using System.Reflection;
 using Bunit;
 using Microsoft.AspNetCore.Components;
+using Microsoft.Extensions.DependencyInjection;
 using SharedPages.Data;
 using SharedPages.Pages;
 using SharedPages.Pages.Calculations.RV;
@@ -74,5 +75,19 @@ public class ShellTests : PageTestContext
 
         Assert.Equal("Images/ReferenceTables/RV/TableRV53DRVEF.png", page.Find("#referenceTableModal img").GetAttribute("src"));
         Assert.Contains("VIEW TABLE", bar.Find("[onclick='viewReferenceTable()']").TextContent);
+    }
+
+    [Fact]
+    public async Task ResetClearsOnlyThePageOnScreen()
+    {
+        var left = Render<RVEF3D>();
+        left.FindAll("input")[0].Input("150");
+        var onScreen = Render<RVFractionalAreaChange>();
+        onScreen.FindAll("input")[0].Input("20");
+
+        await onScreen.InvokeAsync(() => Services.GetRequiredService<ResetFormService>().CallRequestReset());
+
+        Assert.Equal("", onScreen.FindAll("input")[0].GetAttribute("value") ?? "");
+        Assert.Equal("150", left.FindAll("input")[0].GetAttribute("value"));
     }
 }
