@@ -900,7 +900,7 @@ namespace SharedPages.Pages.Calculations.Aorta
             builder.AddAttribute(sequence + 7, "id", id);
             builder.AddAttribute(sequence + 8, "name", "inlineRadioOptions");
             builder.AddAttribute(sequence + 9, "class", "form-check-input ");
-            builder.AddAttribute(sequence + 10, "checked", GenderCode.GetValueOrDefault() == gender);
+            builder.AddAttribute(sequence + 10, "checked", GenderCode == gender);
             // The gender is set here and again inside GenderChanged; the handler is given the
             // gender value from this option's own call.
             builder.AddAttribute(sequence + 11, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, () =>
