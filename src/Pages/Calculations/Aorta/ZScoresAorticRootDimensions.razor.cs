@@ -465,6 +465,7 @@ public class ZScoresAorticRootDimensions : ComponentBase
             }
 
             form.ZScoresRange = form.AorticRootDiameterSinusesValsalvaRange = "";
+            LowNormal = HightNormal = null;
             // Both sexes use the same model: predicted diameter = 2.423 + 0.009 × age + 0.461 ×
             // BSA, minus 0.267 for case 1 or 0.534 for case 2. The normal band is that prediction
             // ± 0.51156, which is 1.96 × 0.261, so it matches the ±1.96 z-score cut-offs below.
