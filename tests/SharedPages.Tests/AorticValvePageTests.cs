@@ -199,4 +199,15 @@ public class AorticValvePageTests : PageTestContext
         next.WaitForAssertion(() => Assert.All(next.FindAll("input.form-control"), x => Assert.True(string.IsNullOrEmpty(x.GetAttribute("value")))));
         Assert.Equal(0, (await StoredUserDetails()).BSA);
     }
+
+    [Fact]
+    public async Task ResetOnTheAsSeverityPageKeepsTheBsaAnotherPageStored()
+    {
+        Render<AVARatioVMax>().FindAll("input.form-control")[0].Input("1.82");
+        var severity = Render<ASSeverity>();
+
+        await severity.InvokeAsync(() => Services.GetRequiredService<ResetFormService>().CallRequestReset());
+
+        Assert.Equal(1.82, (await StoredUserDetails()).BSA);
+    }
 }

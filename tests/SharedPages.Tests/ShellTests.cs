@@ -1,6 +1,8 @@
 using System.Reflection;
 using Bunit;
 using Microsoft.AspNetCore.Components;
+using Microsoft.AspNetCore.Components.Rendering;
+using Microsoft.AspNetCore.Components.RenderTree;
 using Microsoft.Extensions.DependencyInjection;
 using SharedPages.Data;
 using SharedPages.Pages;
@@ -55,6 +57,29 @@ public class ShellTests : PageTestContext
 
         search.Find("input.search-text").Input("no such formula");
         Assert.Equal("No item found for the search", search.Find(".no-result-row").TextContent);
+    }
+
+    [Fact]
+    public void SearchStarMarksAndUnmarksTheEntry()
+    {
+        var search = Render<Search>();
+        search.Find("input.search-text").Input("rimp");
+
+        var unmarkedSequence = StarSourceSequence(search.Instance);
+        search.Find("img.search-suggest-fav").Click();
+        search.WaitForAssertion(() => Assert.Equal("Images/iconfavsel.svg", search.Find("img.search-suggest-fav").GetAttribute("src")));
+        // The browser patches the page from the diff: a src under another sequence number than the
+        // one before is added, then the old one is removed by name, leaving the star without a src.
+        Assert.Equal(unmarkedSequence, StarSourceSequence(search.Instance));
+        search.Find("img.search-suggest-fav").Click();
+        search.WaitForAssertion(() => Assert.Equal(ElleTecConstants.Icons.FavoriteIcon, search.Find("img.search-suggest-fav").GetAttribute("src")));
+    }
+
+    private static int StarSourceSequence(ComponentBase component)
+    {
+        var builder = new RenderTreeBuilder();
+        typeof(ComponentBase).GetMethod("BuildRenderTree", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(component, new object[] { builder });
+        return builder.GetFrames().Array.First(f => f.FrameType == RenderTreeFrameType.Attribute && f.AttributeName == "src" && ((string)f.AttributeValue).StartsWith("Images/iconfav")).Sequence;
     }
 
     [Fact]

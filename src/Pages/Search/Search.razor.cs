@@ -387,8 +387,8 @@ public class Search : ComponentBase
         }
         else
         {
-            builder.AddAttribute(19, "src", data.FavIcon);
-            builder.AddAttribute(20, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, () => MarkFavorite(data.Id)));
+            builder.AddAttribute(17, "src", data.FavIcon);
+            builder.AddAttribute(18, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, () => MarkFavorite(data.Id)));
         }
         // The class and alt are added after the conditional src and onclick, so both branches
         // share them.

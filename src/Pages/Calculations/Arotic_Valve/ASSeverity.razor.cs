@@ -18,13 +18,23 @@ namespace SharedPages.Pages.Calculations.Arotic_Valve
         [Inject]
         private IIndexedDbFactory DbFactory { get; set; }
 
+        [Inject]
+        public ResetFormService ResetFormService { get; set; }
+
         public string IsDevice { get; set; }
         public bool IsMobile { get; set; }
 
         protected override async Task OnInitializedAsync()
         {
+            ResetFormService.ResetRequested += ResetForm;
             await FindResponsiveness();
         }
+
+        // The page has no inputs: its RESET clears nothing, and no other page's values.
+        private void ResetForm()
+        {
+        }
+
         protected override void OnAfterRender(bool firstRender)
         {
             // This runs after every render, not only the first, and is not awaited.
