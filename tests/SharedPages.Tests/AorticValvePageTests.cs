@@ -210,4 +210,20 @@ public class AorticValvePageTests : PageTestContext
 
         Assert.Equal(1.82, (await StoredUserDetails()).BSA);
     }
+
+    [Fact]
+    public void ArSeverityGradesRvolBetween59And60AndRfBetween49And50()
+    {
+        var page = Render<ARSeverity>();
+
+        // LVOT 0.785·2²·38 = 119.32 mL, mitral 0.785·3²·8.47 = 59.84 mL; RVol 59.48 and RF 59.48/119.32 = 49.85%:
+        // "RVol 45-59 OR RF 40-49%" (Grade III), not yet "RVol ≥60 OR RF ≥50%".
+        TypeInto(page, "#arSeverityStrokeDialogModal input", "2", "38", "3", "8.47");
+        page.Find("#arSeverityStrokeDialogModal button.modal-save").Click();
+
+        Assert.Equal("RVol = 59.48mLRF = 49.85%", page.Find("#box04_btn02_output").TextContent);
+        var state = page.Find("#ar-severity-algo svg").GetAttribute("class");
+        Assert.Contains("stroke-calculator moderate-tr-state-III", state);
+        Assert.DoesNotContain("severe-tr-state", state);
+    }
 }

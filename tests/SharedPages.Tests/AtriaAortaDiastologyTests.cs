@@ -222,4 +222,19 @@ public class AtriaAortaDiastologyTests : PageTestContext
         Assert.DoesNotContain("hidden", page.Find(".diagnosis-result-box").ClassName);
         Assert.Equal(grade, page.Find(".Diagnosis-result-text").TextContent);
     }
+
+    [Fact]
+    public void DiastologyWaitsForTheLaVolumeIndexBeforeIndeterminate()
+    {
+        var page = Render<DiastologyAlgorithm>();
+        foreach (var (index, answer) in new[] { (0, ">=50%"), (1, "NO"), (2, "NA"), (3, "NA"), (4, "NA") })
+        {
+            Choose(page, index, answer);
+        }
+        Assert.Contains("hidden", page.Find(".diagnosis-result-box").ClassName);
+
+        Choose(page, 5, "NA");
+        Assert.DoesNotContain("hidden", page.Find(".diagnosis-result-box").ClassName);
+        Assert.Equal("Indeterminate Diastolic Function", page.Find(".Diagnosis-result-text").TextContent);
+    }
 }

@@ -175,4 +175,15 @@ public class MitralTricuspidPulmonicTests : PageTestContext
         Assert.Contains("moderate-case", page.Find("#pr-severity-algo svg").GetAttribute("class"));
         Assert.Equal(2.5, (await StoredUserDetails()).PR_RVOTDiameter);
     }
+
+    [Fact]
+    public void PrSeverityWithTheAnswerTakenBackLeavesTheChartBlank()
+    {
+        var page = Render<PRSeverity>();
+        Choose(page, 0, "Thin, narrow origin");
+        Choose(page, 0, "");
+
+        Assert.DoesNotContain("state", page.Find("#pr-severity-algo svg").GetAttribute("class"));
+        Assert.Equal("clickDisable", page.Find("#box04_btn01-2").GetAttribute("class"));
+    }
 }

@@ -1,6 +1,7 @@
 using System.Globalization;
 using Bunit;
 using Microsoft.AspNetCore.Components;
+using Microsoft.Extensions.DependencyInjection;
 using SharedPages.Pages.Calculations.ProstheticValve;
 
 namespace SharedPages.Tests;
@@ -198,5 +199,33 @@ public class ProstheticAorticPageTests : PageTestContext
         Assert.Equal(1.82, (await StoredUserDetails()).BSA);
         var algorithm = Render<AlgorithmForIntegrationMultipleParameters>();
         algorithm.WaitForAssertion(() => Assert.Equal("1.82", algorithm.Find("#integrationMultipleSeverityModal input").GetAttribute("value")));
+    }
+
+    [Fact]
+    public void ArAfterTavrBandEdgesFollowTheDiagram()
+    {
+        var tavr = Render<AorticRegurgitationAfterTAVR>();
+        // Method 1, LVOT 2 cm / VTI 40 cm, RVOT 2 cm / VTI 21 cm: 125.6 - 65.94 = 59.66 -> Rvol 60 mL, RF 60 / 125.6 = 48 %:
+        // "Rvol ≥60mL" severe and "RF 30-49%" moderate.
+        Type(tavr, "#Lvot-RvotModal input", "2", "40", "2", "21");
+        tavr.Find("#Lvot-RvotModal button.modal-save").Click();
+        tavr.WaitForAssertion(() => Assert.Contains("box-c box-b result-c result-b", tavr.Find("#Aortic-Regurgitation-algo svg").GetAttribute("class")));
+
+        // Method 2, EDV 100 mL, ESV 50 mL, RVOT 2 cm / VTI 8 cm: 50 - 25.12 = 24.88 -> Rvol 25 mL, RF 25 / 50 = 50 %:
+        // "Rvol <30mL" mild and "RF ≥ 50%" severe.
+        Type(tavr, "#VolumetricLvRvotModal input", "100", "50", "2", "8");
+        tavr.Find("#VolumetricLvRvotModal button.modal-save").Click();
+        tavr.WaitForAssertion(() => Assert.Contains("box-a box-c result-a result-c", tavr.Find("#Aortic-Regurgitation-algo svg").GetAttribute("class")));
+    }
+
+    [Fact]
+    public async Task JetVelocityAlgorithmResetClearsTheWholeAssessment()
+    {
+        // AT/ET = 80/300 = 0.27, early peak; DVI = 22/60 = 0.37 >= 0.30: Normal AVR.
+        var ajv = Render<AlgorithmForIntegrationMultipleParameters>();
+        Type(ajv, "#lv-form input", "80", "300", "22", "60");
+        Assert.Contains("Normal AVR", ajv.Find("#diagnosis_text01").TextContent);
+        await ajv.InvokeAsync(() => Services.GetRequiredService<ResetFormService>().CallRequestReset());
+        ajv.WaitForAssertion(() => Assert.Equal("", ajv.Find("#diagnosis_text01").TextContent.Trim()));
     }
 }

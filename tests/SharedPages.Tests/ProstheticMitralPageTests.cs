@@ -239,4 +239,53 @@ public class ProstheticMitralPageTests : PageTestContext
         cut.Find("#prostheticFractionCalculatorModal .modal-save").Click();
         cut.WaitForAssertion(() => Assert.Contains("box-c result-boxx", SvgClass(cut, "#prosthetic-residual-algo")));
     }
+
+    [Fact]
+    public void EoaMvGradesTheShownIndexAndTheBsaResetClearsIt()
+    {
+        var cut = Render<EoaMv>();
+        Type(cut, 0, "1.73");
+        Type(cut, 1, "20");
+        Type(cut, 2, "40");
+        Type(cut, 3, "2");
+        Choose(cut, 0, "30");
+
+        // EOA 1.57; index 1.57 / 1.73 = 0.9075, shown as 0.91: BMI < 30, 0.91-1.2 moderate
+        Assert.Equal("0.91", cut.Find(".result-value").TextContent);
+        Assert.Equal("Moderate patient-prosthesis mismatch", cut.Find(".result-range").TextContent);
+
+        // 1.57 / 2.08 = 0.7548, shown as 0.75: BMI >= 30, <= 0.75 severe
+        Type(cut, 0, "2.08");
+        Choose(cut, 0, "31");
+        Assert.Equal("0.75", cut.Find(".result-value").TextContent);
+        Assert.Equal("Severe patient-prosthesis mismatch", cut.Find(".result-range").TextContent);
+
+        cut.Find("#calculateBsaModal .modal-reset").Click();
+        Assert.Equal("", cut.Find(".result-value").TextContent);
+        Assert.Equal("", cut.Find(".result-range").TextContent);
+    }
+
+    [Fact]
+    public void MrAfterMvrDialogResetsClearTheirResults()
+    {
+        var cut = Render<MRMVRSeverity>();
+        Choose(cut, 0, "Large");
+
+        // Method 1: RVol = 200 - 60 - 0.785 * 2² * 15 = 140 - 47.1 = 92.9 -> 93 mL; RF = 92.9 / 140 = 66 %: severe
+        Fill(cut, "#mrVolumetricModal", "200", "60", "2", "15");
+        cut.Find("#mrVolumetricModal .modal-save").Click();
+        Assert.Contains("RVol = 93mL", cut.Find("#box04_btn01_text02").TextContent);
+        Assert.Contains("result-c", SvgClass(cut, "#mr-severity-mvr-algo-svg"));
+        cut.Find("#mrVolumetricModal .modal-reset").Click();
+        Assert.DoesNotContain("RVol =", cut.Find("#box04_btn01_text02").TextContent);
+        Assert.DoesNotContain("result-c", SvgClass(cut, "#mr-severity-mvr-algo-svg"));
+
+        // Method 2: EROA 2π * 1.44 * 40/500 = 0.724; RVol 0.724 * 150 = 109 mL: severe
+        Fill(cut, "#arEroPISASeverityModal", "1.2", "40", "500", "150");
+        cut.Find("#arEroPISASeverityModal .modal-save").Click();
+        Assert.Contains("result-c", SvgClass(cut, "#mr-severity-mvr-algo-svg"));
+        cut.Find("#arEroPISASeverityModal .modal-reset").Click();
+        Assert.DoesNotContain("RVol =", cut.Find("#box04_btn02_text02").TextContent);
+        Assert.DoesNotContain("result-c", SvgClass(cut, "#mr-severity-mvr-algo-svg"));
+    }
 }

@@ -847,12 +847,12 @@ namespace SharedPages.Pages.Calculations.Arotic_Valve
                     CalculatorState = CalculatorState + " moderate-tr-state-II";
                 }
 
-                if ((rVol > 44 && rVol <= 59) || (eroa > 0.19 && eroa <= 0.29))
+                if ((rVol > 44 && rVol < 60) || (eroa > 0.19 && eroa <= 0.29))
                 {
                     CalculatorState = CalculatorState + " moderate-tr-state-III";
                 }
 
-                if ((rVol > 44 && rVol <= 59) || (eroa > 0.19 && eroa <= 0.29))
+                if ((rVol > 44 && rVol < 60) || (eroa > 0.19 && eroa <= 0.29))
                 {
                     // A grade III result by quantification is also marked severe when at least
                     // three severe criteria are selected.
@@ -883,12 +883,12 @@ namespace SharedPages.Pages.Calculations.Arotic_Valve
                 CalculatorState = CalculatorState + " moderate-tr-state-II";
             }
 
-            if ((rVol > 44 && rVol <= 59) || (rf > 39 && rf <= 49))
+            if ((rVol > 44 && rVol < 60) || (rf > 39 && rf < 50))
             {
                 CalculatorState = CalculatorState + " moderate-tr-state-III";
             }
 
-            if ((rVol > 44 && rVol <= 59) || (rf > 39 && rf <= 49))
+            if ((rVol > 44 && rVol < 60) || (rf > 39 && rf < 50))
             {
                 if (SevereCount >= 3)
                 {

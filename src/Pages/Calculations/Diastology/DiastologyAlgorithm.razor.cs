@@ -455,7 +455,7 @@ namespace SharedPages.Pages.Calculations.Diastology
                         ResultShow = true;
                         Dygnosis = "Normal Diastolic Function";
                     }
-                    else if (falseCount1 == 1 && trueCount1 == 1 || falseCount1 == 2 && trueCount1 == 2 || ((averageValue == "NA" && TRVelocityValue == "NA" && TRVelocityValue == "NA" && SeptalVelocity == "NA") || (trueCount == 1 && form.Average != "" && form.SeptalVelocity != "" && form.TRVelocity != "" && form.LVVolumeIndex != "")))
+                    else if (falseCount1 == 1 && trueCount1 == 1 || falseCount1 == 2 && trueCount1 == 2 || ((averageValue == "NA" && TRVelocityValue == "NA" && LVIndextValue == "NA" && SeptalVelocity == "NA") || (trueCount == 1 && form.Average != "" && form.SeptalVelocity != "" && form.TRVelocity != "" && form.LVVolumeIndex != "")))
                     {
                         ResultShow = true;
                         Dygnosis = "Indeterminate Diastolic Function";

@@ -373,10 +373,9 @@ namespace SharedPages.Pages.Calculations.PV
                 AlgoState = "mild-state";
                 EnableFractionButton = false;
             }
-            // This chain runs after the first one and can overwrite its result. When both counts
-            // are zero it still ends in normal-state with the fraction button enabled. A mild or
-            // discordant state survives because neither branch matches it.
-            if(SevereCount>=3 && MildCount<3)
+            // The same chain goes on, so no answers leave the chart blank with the fraction button
+            // disabled.
+            else if(SevereCount>=3 && MildCount<3)
             {
                 EnableFractionButton = false;
                 AlgoState = "severe-state";

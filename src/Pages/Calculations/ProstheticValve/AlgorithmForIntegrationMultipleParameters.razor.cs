@@ -1236,6 +1236,11 @@ namespace SharedPages.Pages.Calculations.ProstheticValve
             Text7 = "";
             Text8 = "";
             Text9 = "";
+            Text13 = "";
+            Text14 = "";
+            Text15 = "";
+            Text16 = "";
+            Text17 = "";
             BSAHighlightClass = "";
             // UserDetail is dereferenced here before the null check below, so it is assumed to be
             // set by this point, which GetUserDetails ensures.

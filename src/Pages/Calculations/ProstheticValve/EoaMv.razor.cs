@@ -310,6 +310,7 @@ namespace SharedPages.Pages.Calculations.ProstheticValve
             }
             BSAInput = false;
             ValidateBsaModal();
+            await CalculateEoaIndex();
         }
 
         public void HandleDiameterCalculated(double? diameter)
@@ -384,30 +385,29 @@ namespace SharedPages.Pages.Calculations.ProstheticValve
                 // dividing the displayed EOA. A null BSA makes the index null: no index, no grade.
                 var indexEOA = eoaValue / form.BsaValue;
                 form.IndexEOA = indexEOA == null ? null : Math.Round((double)indexEOA, 2, MidpointRounding.AwayFromZero);
-                // The grading compares the unrounded index, so a value such as 0.905 with BMI 30
-                // matches none of the first three branches and falls through to the "provide BMI"
-                // message.
-                if (indexEOA <= 0.9 && form.BMI == 30)
+                // The grading compares the index as shown, rounded to two decimals, so every shown
+                // value falls in one band of the table.
+                if (form.IndexEOA <= 0.9 && form.BMI == 30)
                 {
                     form.IndexEOARange = "Severe patient-prosthesis mismatch";
                 }
-                else if (indexEOA >= 0.91 && indexEOA <= 1.2 && form.BMI == 30)
+                else if (form.IndexEOA >= 0.91 && form.IndexEOA <= 1.2 && form.BMI == 30)
                 {
                     form.IndexEOARange = "Moderate patient-prosthesis mismatch";
                 }
-                else if (indexEOA > 1.2 && form.BMI == 30)
+                else if (form.IndexEOA > 1.2 && form.BMI == 30)
                 {
                     form.IndexEOARange = "Normal";
                 }
-                else if (indexEOA <= 0.75 && form.BMI == 31)
+                else if (form.IndexEOA <= 0.75 && form.BMI == 31)
                 {
                     form.IndexEOARange = "Severe patient-prosthesis mismatch";
                 }
-                else if (indexEOA >= 0.76 && indexEOA <= 1 && form.BMI == 31)
+                else if (form.IndexEOA >= 0.76 && form.IndexEOA <= 1 && form.BMI == 31)
                 {
                     form.IndexEOARange = "Moderate patient-prosthesis mismatch";
                 }
-                else if (indexEOA > 1 && form.BMI == 31)
+                else if (form.IndexEOA > 1 && form.BMI == 31)
                 {
                     form.IndexEOARange = "Normal";
                 }else

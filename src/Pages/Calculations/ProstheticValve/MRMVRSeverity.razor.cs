@@ -517,7 +517,7 @@ namespace SharedPages.Pages.Calculations.ProstheticValve
                     await UpdateUserDetail();
                 }
 
-                if (RFString != "")
+                if (RvolVolumetric != "")
                 {
                     AlgoState = "normalShow";
                     RVolSevereString = "";
@@ -575,6 +575,7 @@ namespace SharedPages.Pages.Calculations.ProstheticValve
                     RVolPisaString = "";
                     EROAString = "";
                     Square = null;
+                    ResultState = "";
                     Svg_box_A = false;
                     Svg_box_B = false;
                     Svg_box_C = false;
