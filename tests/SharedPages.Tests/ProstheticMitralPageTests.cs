@@ -131,6 +131,8 @@ public class ProstheticMitralPageTests : PageTestContext
     [InlineData("2.2", "31", "0.71", "Severe patient-prosthesis mismatch")]   // 1.57/2.2 = 0.714
     [InlineData("1.8", "31", "0.87", "Moderate patient-prosthesis mismatch")] // 0.872
     [InlineData("1.5", "31", "1.05", "Normal")]                               // 1.047 > 1
+    [InlineData("1.73", "30", "0.91", "Moderate patient-prosthesis mismatch")] // 0.9075, graded as shown
+    [InlineData("2.08", "31", "0.75", "Severe patient-prosthesis mismatch")]   // 0.7548, graded as shown
     [InlineData("1.5", "", "1.05", "For diagnosis based on indexed EOA, please provide the patient’s BMI")]
     public void PatientProsthesisMismatchCutOffsDependOnBsaAndBmi(string bsa, string bmi, string index, string grade)
     {
@@ -241,7 +243,7 @@ public class ProstheticMitralPageTests : PageTestContext
     }
 
     [Fact]
-    public void EoaMvGradesTheShownIndexAndTheBsaResetClearsIt()
+    public void BsaDialogResetClearsTheIndexAndItsGrade()
     {
         var cut = Render<EoaMv>();
         Type(cut, 0, "1.73");
@@ -249,16 +251,7 @@ public class ProstheticMitralPageTests : PageTestContext
         Type(cut, 2, "40");
         Type(cut, 3, "2");
         Choose(cut, 0, "30");
-
-        // EOA 1.57; index 1.57 / 1.73 = 0.9075, shown as 0.91: BMI < 30, 0.91-1.2 moderate
         Assert.Equal("0.91", cut.Find(".result-value").TextContent);
-        Assert.Equal("Moderate patient-prosthesis mismatch", cut.Find(".result-range").TextContent);
-
-        // 1.57 / 2.08 = 0.7548, shown as 0.75: BMI >= 30, <= 0.75 severe
-        Type(cut, 0, "2.08");
-        Choose(cut, 0, "31");
-        Assert.Equal("0.75", cut.Find(".result-value").TextContent);
-        Assert.Equal("Severe patient-prosthesis mismatch", cut.Find(".result-range").TextContent);
 
         cut.Find("#calculateBsaModal .modal-reset").Click();
         Assert.Equal("", cut.Find(".result-value").TextContent);
