@@ -274,7 +274,7 @@ namespace SharedPages.Pages.Calculations.Aorta
             await UpdateUserDetail();
             await CalculateDiagnosis();
         }
-        private void GenderChanged(int gender)
+        private async void GenderChanged(int gender)
         {
 
             // The Male radio sets form.Gender to true here, the opposite of GetUserDetails, where
@@ -291,8 +291,8 @@ namespace SharedPages.Pages.Calculations.Aorta
                 UserDetail = new UserDetails() { Id = 1, Gender = gender == (int)GenderCodeEnum.Male ? "Male" : "Female" };
             }
 
-            UpdateUserDetail();
-            CalculateDiagnosis();
+            await UpdateUserDetail();
+            await CalculateDiagnosis();
         }
 
         private async Task CalculateBsa()
