@@ -102,6 +102,10 @@ namespace SharedPages.Pages.Calculations.Arotic_Valve
             }
             else
             {
+                if (UserDetail == null)
+                {
+                    return;
+                }
                 using var dbWeb = await DbFactory.Create<SharedPages.Data.ElleTecDB>("ElleTecDB", 2);
                 // The browser store keeps a single user record: it is cleared before the current
                 // one is added.
