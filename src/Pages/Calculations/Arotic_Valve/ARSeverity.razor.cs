@@ -614,7 +614,7 @@ namespace SharedPages.Pages.Calculations.Arotic_Valve
             CalculatorState = "";
             Square = null;
             IsDiameter = true;
-            IsArea = true;
+            IsArea = false;
             IsMDiameter = true;
             IsMArea = false;
             form = new ARSeverityModel();
