@@ -143,6 +143,7 @@ namespace SharedPages.Pages.Calculations.Arotic_Valve
             ResetFormService.ResetRequested += ResetForm;
             await FindResponsiveness();
             await GetUserDetails();
+            UserDetail ??= new UserDetails();
             await UpdateUserDetail();
             await calculateAVARatioVmax();
         }
