@@ -71,6 +71,10 @@ namespace SharedPages.Pages.Calculations.Arotic_Valve
             // details are read from and written to.
             await FindResponsiveness();
             await GetUserDetails();
+            if (UserDetail == null)
+            {
+                UserDetail = new UserDetails();
+            }
             // The loaded details are written straight back before the first calculation.
             await UpdateUserDetail();
             await calculateAVARatioVit();
