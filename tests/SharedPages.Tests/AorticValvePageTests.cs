@@ -168,6 +168,11 @@ public class AorticValvePageTests : PageTestContext
 
         page.FindAll(".custom-algo-button").Single(x => x.TextContent.Contains("criteria")).Click();
         Assert.EndsWith("/aortic-criteria-severe-as", Services.GetRequiredService<NavigationManager>().Uri);
+
+        // Clearing an input takes the prompt and AVA by Vmax away with the other results.
+        page.FindAll("input.form-control")[6].Input("");
+        Assert.Contains("hidden", page.Find(".custom-algo-box").ClassName);
+        Assert.Contains("AVA by Vmax (cm2)|", Results(page));
     }
 
     [Fact]

@@ -551,7 +551,7 @@ namespace SharedPages.Pages.Calculations.Arotic_Valve
 
                     // 0.785 approximates π/4, so 0.785 × D² is the area of a circle of diameter D.
                     // For example, D = 2.0 cm gives 4 here and 3.14 cm² once multiplied.
-                    area = (double)form.LVOTD * (double)form.LVOTD;
+                    area = (form.LVOTD > 0) ? (double)form.LVOTD * (double)form.LVOTD : (double)form.LVOTArea / 0.785;
 
 
                     // This is the LVOT VTI to aortic VTI ratio (continuity equation). For example,
@@ -805,7 +805,7 @@ namespace SharedPages.Pages.Calculations.Arotic_Valve
                         h1 = (double)form.HeartRate;
                     }
                     double area1 = 0;
-                    area1 = (double)form.LVOTD * (double)form.LVOTD;
+                    area1 = (form.LVOTD > 0) ? (double)form.LVOTD * (double)form.LVOTD : (double)form.LVOTArea / 0.785;
                     // The velocity ratio is LVOT Vmax / aortic Vmax, rounded to two decimals
                     // before it feeds AVA. For example, 1.0 / 4.0 = 0.25.
                     form.AorticValocityVmax = (double)form.LVOTMax / (double)form.AroticValveVMax;
@@ -909,6 +909,8 @@ namespace SharedPages.Pages.Calculations.Arotic_Valve
                 if (!(((form.BsaValue > 0) && (form.LVOTD > 0 || form.LVOTArea > 0) && form.LVOTVTI > 0 && form.AroticValveVMax > 0
                     && form.AroticValveMean > 0 && form.AroticValveVTI > 0 && form.LVOTMax > 0)))
                 {
+                    ShowButton = "hidden";
+                    form.AvaByVMax = null;
                     form.AvaByVTI = null;
                     form.StrokeVolume = null;
                     form.IndexedAVAVTI = null;
