@@ -92,7 +92,7 @@ namespace SharedPages.Pages.Calculations.Arotic_Valve
             else
             {
                 using var dbWeb = await DbFactory.Create<ElleTecDB>("ElleTecDB", 2);
-                UserDetail = dbWeb.UserDetail.FirstOrDefault();
+                UserDetail = dbWeb.UserDetail.FirstOrDefault() ?? new UserDetails();
             }
             // Only positive stored values are loaded, so 0 stands for "not set" throughout.
             if (UserDetail != null)
