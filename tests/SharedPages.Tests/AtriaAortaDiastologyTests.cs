@@ -137,6 +137,10 @@ public class AtriaAortaDiastologyTests : PageTestContext
 
         Assert.DoesNotContain("hidden", page.Find(".diagnosis-result-box").ClassName);
         Assert.Equal("Normal Diastolic Function", page.Find(".Diagnosis-result-text").TextContent);
+
+        // Taking the evidence answer back hides the result with its questions.
+        Choose(page, 1, "");
+        Assert.Contains("hidden", page.Find(".diagnosis-result-box").ClassName);
     }
 
     [Fact]

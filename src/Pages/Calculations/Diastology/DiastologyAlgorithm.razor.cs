@@ -209,8 +209,10 @@ namespace SharedPages.Pages.Calculations.Diastology
             int falseCount1 = 0;
             int trueCount2 = 0;
             int falseCount2 = 0;
-            // Every stage flag is cleared before the branches run. Only the path for the current
-            // answers turns its rows back on, so stale questions from an earlier path are hidden.
+            // Every stage flag and the result are cleared before the branches run. Only the path for
+            // the current answers turns its rows back on, so stale questions from an earlier path are hidden.
+            ResultShow = false;
+            Dygnosis = "";
             StageTwo = false;
             StageThree = false;
             StageFour = false;
@@ -622,8 +624,8 @@ namespace SharedPages.Pages.Calculations.Diastology
                 StageThree = true;
                 ResultShow = false;
 
-                // Dygnosis is not cleared in this branch. Until a new result is assigned, the
-                // result box is hidden only because ResultShow is false.
+                // Dygnosis is not cleared in this branch. It was already cleared with the stage
+                // flags above, and the result box stays hidden until a new result is assigned.
                 if (form.MitralInflow != "")
                 {
                     StageTwo = false;
