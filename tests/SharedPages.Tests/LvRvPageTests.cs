@@ -77,8 +77,12 @@ public class LvRvPageTests : PageTestContext
         Type(page, 4, "3");
 
         // radii sqrt(40/pi) = 3.57, sqrt(20/pi) = 2.52; wall 1.05 -> 1
-        // 1.05 x (0.85 x 40 x (6 + 3 + 1) - 0.85 x 20 x (6 + 3)) = 1.05 x (340 - 153) = 196.35 -> 196 (female > 193)
+        // 1.05 x (0.85 x 40 x (6 + 3 + 1) - 0.85 x 20 x (6 + 3)) = 1.05 x (340 - 153) = 196.35 -> 196 (female > 182)
         Assert.Equal("196 Severely Abnormal", Shown(page, "LV mass (g)"));
+
+        // 39 cm2: wall sqrt(39/pi) - 2.52 = 1.0; 1.05 x (331.5 - 153) = 187.4 -> 187, severe from 183 g
+        Type(page, 1, "39");
+        Assert.Equal("187 Severely Abnormal", Shown(page, "LV mass (g)"));
     }
 
     [Theory]

@@ -548,11 +548,11 @@ namespace SharedPages.Pages.Calculations.LV
                             {
                                 form.LVMassRange = "Mildly Abnormal";
                             }
-                            else if (totalDifference > 171 && totalDifference <= 193)
+                            else if (totalDifference > 171 && totalDifference <= 182)
                             {
                                 form.LVMassRange = "Moderately Abnormal";
                             }
-                            else if (totalDifference > 193)
+                            else if (totalDifference > 182)
                             {
                                 form.LVMassRange = "Severely Abnormal";
                             }
