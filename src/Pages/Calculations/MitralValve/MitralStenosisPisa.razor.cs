@@ -79,6 +79,10 @@ namespace SharedPages.Pages.Calculations.MitralValve
             }
             else
             {
+                if (UserDetail == null)
+                {
+                    return;
+                }
                 using var dbWeb = await DbFactory.Create<ElleTecDB>("ElleTecDB", 2);
                 // The store is cleared before adding, so it keeps at most one user record.
                 dbWeb.UserDetail.Clear();
