@@ -80,6 +80,11 @@ public class ProstheticAorticPageTests : PageTestContext
         Assert.Contains("1.26", cut.Find(".result-value-only").TextContent);
         Assert.Equal("0.7", cut.Find(".result-value").TextContent);
         Assert.Equal("Moderate patient-prosthesis mismatch", cut.Find(".result-range").TextContent);
+
+        // The BSA dialog's RESET takes the index and its grade away with the BSA.
+        cut.Find("#calculateBsaModal .modal-reset").Click();
+        Assert.Equal("", cut.Find(".result-value").TextContent);
+        Assert.Equal("", cut.Find(".result-range").TextContent);
     }
 
     [Fact]

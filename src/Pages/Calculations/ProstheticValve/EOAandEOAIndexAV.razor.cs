@@ -291,6 +291,7 @@ namespace SharedPages.Pages.Calculations.ProstheticValve
             }
             BSAInput = false;
             ValidateBsaModal();
+            await CalculateEoaIndex();
         }
 
         public void HandleDiameterCalculated(double? diameter)
