@@ -1,6 +1,7 @@
 using System.Globalization;
 using Bunit;
 using Microsoft.AspNetCore.Components;
+using Microsoft.Extensions.DependencyInjection;
 using SharedPages.Pages.Calculations.MitralValve;
 using SharedPages.Pages.Calculations.ProstheticValve;
 using SharedPages.Pages.Calculations.TV;
@@ -89,7 +90,7 @@ public class UnreachedPagesTests : PageTestContext
     }
 
     [Fact]
-    public void AorticDysfunctionGradesPatientProsthesisMismatch()
+    public async Task AorticDysfunctionGradesPatientProsthesisMismatch()
     {
         var page = Render<ProstheticAorticValveDysfunction>();
         var inputs = page.FindAll("input.form-control");
@@ -103,6 +104,12 @@ public class UnreachedPagesTests : PageTestContext
 
         // DVI 20/50 = 0.4 ≥ 0.30, AT 80 < 100; EOA 0.785·2²·0.4 = 1.256, index 1.256/1.8 = 0.70 ≤ 0.85
         page.WaitForAssertion(() => Assert.Contains("Suggests patient-prosthesis mismatch", page.Markup));
+
+        // AT 120 >= 100: the assessment gets its three extra lines, and RESET clears them with it.
+        inputs[4].Input("120");
+        page.WaitForAssertion(() => Assert.Contains("Sub-valve narrowing", page.Markup));
+        await page.InvokeAsync(() => Services.GetRequiredService<ResetFormService>().CallRequestReset());
+        page.WaitForAssertion(() => Assert.DoesNotContain("Sub-valve narrowing", page.Markup));
     }
 
     [Fact]

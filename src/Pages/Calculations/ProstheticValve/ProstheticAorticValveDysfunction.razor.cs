@@ -446,6 +446,9 @@ namespace SharedPages.Pages.Calculations.ProstheticValve
             IsValidBtn = false;
             DynamicClass = "";
             DynamicDygnosis = "";
+            DynamicDygnosisA = "";
+            DynamicDygnosisB = "";
+            DynamicDygnosisC = "";
             // A new model replaces the old one, so every field, the jet choice and the nested BSA
             // form start empty.
             form = new ProstheticAroticValveModel();
