@@ -48,9 +48,10 @@ namespace SharedPages.Pages.Calculations.RA
             ResetFormService.ResetRequested += ResetForm;
             await FindResponsiveness();
             await GetUserDetails();
-            // Runs right after loading, so the record loaded (or null) is written straight back
+            // Runs right after loading, so a loaded record is written straight back
             // before the first calculation.
-            await UpdateUserDetail();
+            if (UserDetail != null)
+                await UpdateUserDetail();
             await calculateRALinearDimension();
         }
         protected override void OnAfterRender(bool isFirstRender)
