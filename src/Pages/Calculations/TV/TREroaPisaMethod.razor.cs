@@ -105,8 +105,8 @@ namespace SharedPages.Pages.Calculations.TV
 				// The database name and version have to match wherever else this store is opened,
 				// or the schema is opened at a different version.
 				using var dbWeb = await DbFactory.Create<ElleTecDB>("ElleTecDB", 2);
-				// On a first visit the store is empty, so UserDetail becomes null and that null is
-				// what UpdateUserDetail then writes.
+				// On a first visit the store is empty, so UserDetail becomes null and UpdateUserDetail
+				// then leaves the store untouched.
 				UserDetail = dbWeb.UserDetail.FirstOrDefault();
 			}
 		}
@@ -118,6 +118,10 @@ namespace SharedPages.Pages.Calculations.TV
 			}
 			else
 			{
+				if (UserDetail == null)
+				{
+					return;
+				}
 				using var dbWeb = await DbFactory.Create<ElleTecDB>("ElleTecDB", 2);
 				// The store is cleared before the add so it always holds at most one user-details
 				// record.
