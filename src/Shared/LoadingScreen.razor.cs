@@ -59,9 +59,9 @@ namespace SharedPages.Shared
             }
             catch (Exception ex)
             {
-                // Errors are only written to the console. isLoaded then stays false, and the
-                // loading screen remains in place.
+                // Errors are written to the console, and the content is then shown anyway.
                 Console.WriteLine("Error during initialization: " + ex.Message);
+                isLoaded = true;
             }
         }
 

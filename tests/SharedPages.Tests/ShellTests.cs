@@ -48,6 +48,16 @@ public class ShellTests : PageTestContext
     }
 
     [Fact]
+    public void SplashShowsTheAppEvenWhenItsScriptCallFails()
+    {
+        JSInterop.SetupVoid("saveCurrentCalculatorDetails", _ => true).SetException(new Microsoft.JSInterop.JSException("not loaded"));
+
+        var splash = Render<LoadingScreen>(p => p.AddChildContent("<p id='app'>home</p>"));
+
+        splash.WaitForAssertion(() => Assert.NotNull(splash.Find("#app")));
+    }
+
+    [Fact]
     public void SearchFiltersByTextAndSaysWhenNothingMatches()
     {
         var search = Render<Search>();
