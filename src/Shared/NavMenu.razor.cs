@@ -64,16 +64,23 @@ namespace SharedPages.Shared
 
         }
         /// <summary>
-        /// async void: exceptions thrown here are not caught by this handler and are not awaited by
+        /// async void: exceptions thrown here are caught and logged by this handler and are not awaited by
         /// the caller. Each navigation creates a new DotNetObjectReference and registers it again
         /// with "registerOnlineStatusHandler", and also reloads the banner.
         /// </summary>
         private async void OnLocationChanged(object sender, LocationChangedEventArgs e)
         {
-            var objRef = DotNetObjectReference.Create(this);
-            await JSRuntime.InvokeVoidAsync("registerOnlineStatusHandler", objRef);
-           await GetImageByIdAsync();
-            StateHasChanged();
+            try
+            {
+                var objRef = DotNetObjectReference.Create(this);
+                await JSRuntime.InvokeVoidAsync("registerOnlineStatusHandler", objRef);
+               await GetImageByIdAsync();
+                StateHasChanged();
+            }
+            catch (Exception ex)
+            {
+                Console.WriteLine($"Error in OnLocationChanged: {ex.Message}");
+            }
         }
         /// <summary>
         /// Called from JavaScript by name through the object reference registered in
@@ -185,8 +192,8 @@ namespace SharedPages.Shared
                     }
 
                     // The desktop offline path opens the browser database "ElleTec" at version 2
-                    // directly instead of using DbService. CustomId is not set here, so a click
-                    // logs whatever CustomId the object already holds.
+                    // directly instead of using DbService. CustomId is set from Id here, so a click
+                    // logs the ad's own id.
                     using (var db = await DbFactory.Create<ElleTecDB>("ElleTec", 2))
                     {
                         if (db != null)
@@ -196,6 +203,7 @@ namespace SharedPages.Shared
                             SelectedImage = images.Count > 0 ? images[random.Next(images.Count)] : null;
                             if (SelectedImage != null)
                             {
+                                SelectedImage.CustomId = SelectedImage.Id;
                                 SelectedImage.Image = "data:image/png;base64," + SelectedImage.Image;
                             }
                             StateHasChanged();
