@@ -270,7 +270,7 @@ public class ZScoresAorticRootDimensions : ComponentBase
     /// keeps the raw value, and CalculateDiagnosis then produces no result because its switch has
     /// no case for it.
     /// </summary>
-    private void GenderChanged(int gender)
+    private async void GenderChanged(int gender)
     {
         form.Gender = gender == 1 ? true : false;
         GenderCode = gender;
@@ -287,8 +287,8 @@ public class ZScoresAorticRootDimensions : ComponentBase
                 Gender = gender == 1 ? "Male" : "Female"
             };
         }
-        UpdateUserDetail();
-        CalculateDiagnosis();
+        await UpdateUserDetail();
+        await CalculateDiagnosis();
     }
     /// <summary>
     /// BSA is derived from height and weight whenever either is entered or no BSA is stored. It is

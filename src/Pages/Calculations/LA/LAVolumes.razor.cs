@@ -179,7 +179,7 @@ namespace SharedPages.Pages.Calculations.LA
             ResetAllValues();  // Reset form values
         }
 
-        private void GenderChanged(int gender)
+        private async void GenderChanged(int gender)
         {
             form.Gender = gender == (int)GenderEnum.Male ? true : false;
             GenderCode = (int)gender;
@@ -200,10 +200,9 @@ namespace SharedPages.Pages.Calculations.LA
                     Gender = gender == (int)GenderEnum.Male ? "Male" : "Female"
                 };
             }
-            // Neither call is awaited, so the save and the recalculation run without this method
-            // waiting for them to finish.
-            UpdateUserDetail();
-            CalculateLAVolume();
+            // The save finishes before the recalculation starts.
+            await UpdateUserDetail();
+            await CalculateLAVolume();
 
         }
         private void ValidateBsaModal()

@@ -244,7 +244,7 @@ namespace SharedPages.Pages.Calculations.LV
         /// Called by the sex buttons. It stores "Male" or "Female" in the record and recalculates,
         /// so the ratings switch to the matching limits.
         /// </summary>
-        private void GenderChanged(int gender)
+        private async void GenderChanged(int gender)
         {
             form.Gender = (gender == 1);
             form.IsGenderSelected = true;
@@ -264,8 +264,8 @@ namespace SharedPages.Pages.Calculations.LV
                 };
             }
 
-            UpdateUserDetail();
-            CalculateLV();
+            await UpdateUserDetail();
+            await CalculateLV();
         }
 
         /// <summary>

@@ -236,7 +236,7 @@ namespace SharedPages.Pages.Calculations.LV
             await Calculate2DMethod();
         }
 
-        private void GenderChanged(int gender)
+        private async void GenderChanged(int gender)
         {
             // Code 1 means male. form.Gender is true for male here, which is the opposite of
             // GetUserDetails, where true means not male.
@@ -255,10 +255,9 @@ namespace SharedPages.Pages.Calculations.LV
                     Gender = gender == 1 ? "Male" : "Female"
                 };
             }
-            // Neither call is awaited. Storage and recalculation finish after this method returns,
-            // and their exceptions are not observed here.
-            UpdateUserDetail();
-            Calculate2DMethod();
+            // The save finishes before the recalculation starts.
+            await UpdateUserDetail();
+            await Calculate2DMethod();
         }
 
         private async Task CalculateBsa()

@@ -201,7 +201,7 @@ namespace SharedPages.Pages.Calculations.LV
             await UpdateUserDetail();
             await CalculateLinearMethod();
         }
-        private void GenderChanged(int gender)
+        private async void GenderChanged(int gender)
         {
             // The radio buttons pass 1 for male and 2 for female. Any value other than 1 is saved
             // as "Female".
@@ -237,8 +237,8 @@ namespace SharedPages.Pages.Calculations.LV
                 }
             }
             // Persist the choice, then recompute so the ranges switch to the new sex's thresholds.
-            UpdateUserDetail();
-            CalculateLinearMethod();
+            await UpdateUserDetail();
+            await CalculateLinearMethod();
         }
         private void ValidateBsaModal()
         {

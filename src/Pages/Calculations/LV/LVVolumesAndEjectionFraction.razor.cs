@@ -158,7 +158,7 @@ namespace SharedPages.Pages.Calculations.LV
             StateHasChanged();
             ResetAllValues();
         }
-        private void GenderChanged(int gender)
+        private async void GenderChanged(int gender)
         {
             // form.Gender is set to true for male here.
             form.Gender = gender == 1;
@@ -168,8 +168,8 @@ namespace SharedPages.Pages.Calculations.LV
             // reads back.
             if (UserDetail != null) { UserDetail.Gender = gender == 1 ? "Male" : "Female"; }
             else UserDetail = new UserDetails { Id = 1, Gender = gender == 1 ? "Male" : "Female" };
-            UpdateUserDetail();
-            CalculateLvEjection();
+            await UpdateUserDetail();
+            await CalculateLvEjection();
         }
         private void ValidateBsaModal()
         {

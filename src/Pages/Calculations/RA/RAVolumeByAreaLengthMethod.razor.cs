@@ -206,9 +206,9 @@ namespace SharedPages.Pages.Calculations.RA
         }
         /// <summary>
         /// The stored gender is a string, "Male" or "Female", matching what GetUserDetails reads
-        /// back. Persisting and recalculating both start without being awaited.
+        /// back. The record is persisted before the volume is recalculated.
         /// </summary>
-        private void GenderChanged(int gender)
+        private async void GenderChanged(int gender)
         {
             form.Gender = gender == 1;
             GenderCode = gender;
@@ -227,8 +227,8 @@ namespace SharedPages.Pages.Calculations.RA
                     Gender = gender == 1 ? "Male" : "Female",
                 };
             }
-            UpdateUserDetail();
-            CalculateRAVolume();
+            await UpdateUserDetail();
+            await CalculateRAVolume();
         }
         private async Task CalculateBsa()
         {

@@ -196,7 +196,7 @@ public class RAVolumeByBiplane : ComponentBase
             UserDetail.Weight = weight;
         }
     }
-    private void GenderChanged(int gender)
+    private async void GenderChanged(int gender)
     {
         // The radio handlers pass 1 for Male and 2 for Female. The same codes drive the switch in
         // CalculateRAVolumeBiplane.
@@ -215,8 +215,8 @@ public class RAVolumeByBiplane : ComponentBase
             // A new record gets Id 1 when none exists yet.
             UserDetail = new UserDetails() { Id = 1, Gender = gender == 1 ? "Male" : "Female" };
         }
-        UpdateUserDetail();
-        CalculateRAVolumeBiplane();
+        await UpdateUserDetail();
+        await CalculateRAVolumeBiplane();
     }
     private async Task CalculateBsa()
     {
