@@ -100,7 +100,7 @@ namespace SharedPages.Pages.Calculations.MitralValve
                 using (var dbWeb = await DbFactory.Create<ElleTecDB>("ElleTecDB", 2))
                 {
                     // FirstOrDefault may give null when the store is empty; UserDetail is then
-                    // null and the following update adds that value.
+                    // null and the following update leaves the browser store as it is.
                     UserDetail = dbWeb.UserDetail.FirstOrDefault()!;
                 }
             }
@@ -115,6 +115,10 @@ namespace SharedPages.Pages.Calculations.MitralValve
             }
             else
             {
+                if (UserDetail == null)
+                {
+                    return;
+                }
                 using (var dbWeb = await DbFactory.Create<ElleTecDB>("ElleTecDB", 2))
                 {
                     // Clearing before adding keeps a single-row profile table.

@@ -112,8 +112,8 @@ namespace SharedPages.Pages.Calculations.PV
                 // The database name and version 2 must match the other pages that open the same
                 // store, or a different schema version is requested.
                 using var dbWeb = await DbFactory.Create<ElleTecDB>("ElleTecDB", 2);
-                // Leaves UserDetail null when the store is empty, and that null is then passed on
-                // to the update.
+                // Leaves UserDetail null when the store is empty; the update then leaves the browser
+                // store as it is.
                 UserDetail = dbWeb.UserDetail.FirstOrDefault();
             }
         }
@@ -126,6 +126,10 @@ namespace SharedPages.Pages.Calculations.PV
             }
             else
             {
+                if (UserDetail == null)
+                {
+                    return;
+                }
                 using var dbWeb = await DbFactory.Create<ElleTecDB>("ElleTecDB", 2);
 
                 // Remove the existing user detail if it exists

@@ -139,7 +139,7 @@ namespace SharedPages.Pages.Calculations.ProstheticValve
         }
         /// <summary>
         /// On the web path the table is cleared before the single record is added, which keeps
-        /// exactly one record. If UserDetail is null, that null is what gets passed on.
+        /// exactly one record. If UserDetail is null, the browser store is left as it is.
         /// </summary>
         protected async Task UpdateUserDetail()
         {
@@ -149,6 +149,10 @@ namespace SharedPages.Pages.Calculations.ProstheticValve
             }
             else
             {
+                if (UserDetail == null)
+                {
+                    return;
+                }
                 // The name and version must match those used in GetUserDetails so that both open
                 // the same database.
                 using var dbWeb = await IndexedDb.Create<ElleTecDB>("ElleTecDB", 2);
