@@ -5,6 +5,7 @@ using Microsoft.AspNetCore.Components.Web;
 using Microsoft.JSInterop;
 using SharedPages.Data;
 using SharedPages.Data.Interface;
+using SharedPages.Data.Constants;
 
 namespace SharedPages.Pages.Search;
 
@@ -253,7 +254,7 @@ public class Search : ComponentBase
     {
         // The menu type is set as a side effect of every render, and its return value is rendered
         // as content.
-        builder.AddContent(0, MenuTypeState.SetMenuType(0));
+        builder.AddContent(0, MenuTypeState.SetMenuType(MenuType.None));
 
         builder.OpenElement(1, "div");
         builder.AddAttribute(2, "class", "search-page-container  mar-bot-80");

@@ -13,6 +13,7 @@ using SharedPages.Data.Interface;
 using SharedPages.Data;
 using SharedPages.Shared;
 using IndexedDB.Blazor;
+using SharedPages.Enums;
 
 namespace SharedPages.Pages.Calculations.Aorta
 {
@@ -696,7 +697,7 @@ namespace SharedPages.Pages.Calculations.Aorta
             // Sequence numbers are fixed per position in the tree; helper methods reserve ranges
             // starting from the sequence they are given, so the gaps between numbers passed here
             // must stay wide enough for each helper.
-            builder.AddContent(0, MenuTypeState.SetMenuType(2));
+            builder.AddContent(0, MenuTypeState.SetMenuType((int)MenusEnum.Calculations));
             builder.AddMarkupContent(1, "\r\n\r\n\r\n\r\n");
             builder.OpenElement(2, "div");
             builder.AddAttribute(3, "class", " mar-bot-80");

@@ -11,6 +11,7 @@ using SharedPages.Models;
 using SharedPages.Models.Arotic_Valve;
 using SharedPages.Shared;
 using static SharedPages.Data.Interface.IService;
+using SharedPages.Enums;
 
 namespace SharedPages.Pages.Calculations.Arotic_Valve
 {
@@ -706,7 +707,7 @@ namespace SharedPages.Pages.Calculations.Arotic_Valve
         {
             // Render tree sequence numbers must stay fixed constants for each call site, because
             // Blazor diffs renders by these numbers. Do not compute or reorder them.
-            builder.AddContent(0, MenuTypeState.SetMenuType(2));
+            builder.AddContent(0, MenuTypeState.SetMenuType((int)MenusEnum.Calculations));
             builder.OpenComponent<Header>(1);
             builder.AddComponentParameter(2, "DbService", db);
             builder.AddComponentParameter(3, "DbFactory", DbFactory);

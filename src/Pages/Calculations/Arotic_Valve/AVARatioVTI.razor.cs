@@ -10,6 +10,7 @@ using SharedPages.Interface;
 using SharedPages.Models;
 using SharedPages.Models.Arotic_Valve;
 using SharedPages.Shared;
+using SharedPages.Enums;
 
 
 namespace SharedPages.Pages.Calculations.Arotic_Valve
@@ -652,7 +653,7 @@ namespace SharedPages.Pages.Calculations.Arotic_Valve
         {
             // Setting the menu type to 2 is evaluated during rendering and its result is added as
             // content.
-            builder.AddContent(0, MenuTypeState.SetMenuType(2));
+            builder.AddContent(0, MenuTypeState.SetMenuType((int)MenusEnum.Calculations));
 
             builder.OpenComponent<Header>(1);
             builder.AddComponentParameter(2, "DbService", db);

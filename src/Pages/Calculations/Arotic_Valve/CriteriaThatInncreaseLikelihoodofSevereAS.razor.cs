@@ -5,6 +5,7 @@ using Microsoft.JSInterop;
 using SharedPages.Data.Interface;
 using SharedPages.Interface;
 using SharedPages.Shared;
+using SharedPages.Data.Constants;
 
 namespace SharedPages.Pages.Calculations.Arotic_Valve
 {
@@ -122,9 +123,9 @@ namespace SharedPages.Pages.Calculations.Arotic_Valve
         /// </summary>
         protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
-            // SetMenuType(0) is called on every render, not just once, and its return value is
+            // SetMenuType(MenuType.None) is called on every render, not just once, and its return value is
             // rendered as content.
-            builder.AddContent(0, MenuTypeState.SetMenuType(0));
+            builder.AddContent(0, MenuTypeState.SetMenuType(MenuType.None));
             builder.AddMarkupContent(1, "\r\n\r\n\r\n");
             // This wrapper div is closed only after the page markup, so Header and the markup
             // share its bottom-margin class.

@@ -5,6 +5,7 @@ using Microsoft.JSInterop;
 using SharedPages.Data.Interface;
 using SharedPages.Interface;
 using SharedPages.Shared;
+using SharedPages.Data.Constants;
 
 namespace SharedPages.Pages.Calculations.Arotic_Valve
 {
@@ -102,8 +103,8 @@ namespace SharedPages.Pages.Calculations.Arotic_Valve
         /// </summary>
         protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
-            // SetMenuType(0) runs on every render.
-            builder.AddContent(0, MenuTypeState.SetMenuType(0));
+            // SetMenuType(MenuType.None) runs on every render.
+            builder.AddContent(0, MenuTypeState.SetMenuType(MenuType.None));
             builder.AddMarkupContent(1, "\r\n\r\n\r\n");
             builder.OpenComponent<Header>(2);
             builder.AddComponentParameter(3, "DbService", DbService);

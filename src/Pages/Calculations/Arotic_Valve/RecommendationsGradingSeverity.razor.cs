@@ -5,6 +5,7 @@ using Microsoft.JSInterop;
 using SharedPages.Data.Interface;
 using SharedPages.Interface;
 using SharedPages.Shared;
+using SharedPages.Data.Constants;
 
 namespace SharedPages.Pages.Calculations.Arotic_Valve
 {
@@ -138,7 +139,7 @@ namespace SharedPages.Pages.Calculations.Arotic_Valve
         protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
             // Called on every render, and whatever SetMenuType returns is rendered as content.
-            builder.AddContent(0, MenuTypeState.SetMenuType(0));
+            builder.AddContent(0, MenuTypeState.SetMenuType(MenuType.None));
             builder.AddMarkupContent(1, "\r\n\r\n\r\n");
             // Opened before Header and closed after the markup. Both stay inside this element and
             // get its bottom margin.

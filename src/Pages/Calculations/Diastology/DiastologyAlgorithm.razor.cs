@@ -10,6 +10,7 @@ using SharedPages.Data;
 using SharedPages.Data.Interface;
 using SharedPages.Models.Diastology;
 using SharedPages.Shared;
+using SharedPages.Enums;
 
 namespace SharedPages.Pages.Calculations.Diastology
 {
@@ -841,7 +842,7 @@ namespace SharedPages.Pages.Calculations.Diastology
         {
             // The menu type is set as a side effect of rendering, so it is applied again on every
             // render.
-            builder.AddContent(0, MenuTypeState.SetMenuType(2));
+            builder.AddContent(0, MenuTypeState.SetMenuType((int)MenusEnum.Calculations));
             builder.OpenElement(1, "div");
             builder.AddAttribute(2, "class", " mar-bot-80");
 

@@ -14,6 +14,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
+using SharedPages.Enums;
 
 namespace SharedPages.Pages.Calculations.LA
 {
@@ -512,7 +513,7 @@ namespace SharedPages.Pages.Calculations.LA
         protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
             // Sets the menu type for this page as part of rendering.
-            builder.AddContent(0, MenuTypeState.SetMenuType(2));
+            builder.AddContent(0, MenuTypeState.SetMenuType((int)MenusEnum.Calculations));
             builder.OpenElement(1, "div");
             builder.AddAttribute(2, "class", " mar-bot-80");
 

@@ -11,6 +11,7 @@ using SharedPages.Models;
 using System.Globalization;
 using SharedPages.Data;
 using UserDetails = SharedPages.UserDetails;
+using SharedPages.Enums;
 
 
 namespace SharedPages.Pages.Calculations.LV
@@ -630,7 +631,7 @@ namespace SharedPages.Pages.Calculations.LV
 
         protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
-            builder.AddContent(0, MenuTypeState.SetMenuType(2));
+            builder.AddContent(0, MenuTypeState.SetMenuType((int)MenusEnum.Calculations));
             builder.OpenElement(1, "div");
             builder.AddAttribute(2, "class", "top-container");
             builder.OpenComponent<Header>(3);

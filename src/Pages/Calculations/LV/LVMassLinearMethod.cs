@@ -12,6 +12,7 @@ using SharedPages.Shared;
 using System;
 using System.Linq;
 using System.Threading.Tasks;
+using SharedPages.Enums;
 
 namespace SharedPages.Pages.Calculations.LV
 {
@@ -643,7 +644,7 @@ namespace SharedPages.Pages.Calculations.LV
         protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
             // Tells the shared menu state which menu to show for this page on every render.
-            builder.AddContent(0, MenuTypeState.SetMenuType(2));
+            builder.AddContent(0, MenuTypeState.SetMenuType((int)MenusEnum.Calculations));
             builder.OpenElement(1, "div");
             builder.AddAttribute(2, "class", "top-container  mar-bot-80");
             builder.OpenComponent<Header>(3);

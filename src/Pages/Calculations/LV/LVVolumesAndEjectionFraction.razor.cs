@@ -12,6 +12,7 @@ using SharedPages.Shared;
 using System;
 using System.Linq;
 using System.Threading.Tasks;
+using SharedPages.Enums;
 
 namespace SharedPages.Pages.Calculations.LV
 {
@@ -622,7 +623,7 @@ namespace SharedPages.Pages.Calculations.LV
         {
             // The menu-type call runs on every render. Whatever it returns is written as the first
             // piece of content.
-            builder.AddContent(0, MenuTypeState.SetMenuType(2));
+            builder.AddContent(0, MenuTypeState.SetMenuType((int)MenusEnum.Calculations));
             builder.OpenElement(1, "div");
             builder.AddAttribute(2, "class", "top-container  mar-bot-130");
             builder.OpenComponent<Header>(3);

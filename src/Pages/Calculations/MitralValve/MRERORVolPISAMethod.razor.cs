@@ -10,6 +10,7 @@ using SharedPages.Shared;
 using System;
 using System.Linq;
 using System.Threading.Tasks;
+using SharedPages.Enums;
 
 
 namespace SharedPages.Pages.Calculations.MitralValve
@@ -278,7 +279,7 @@ namespace SharedPages.Pages.Calculations.MitralValve
         {
             // SetMenuType runs inside the render, so it is re-applied on every render of this
             // page.
-            builder.AddContent(0, MenuTypeState.SetMenuType(2));
+            builder.AddContent(0, MenuTypeState.SetMenuType((int)MenusEnum.Calculations));
             builder.OpenComponent<Header>(1);
             builder.AddComponentParameter(2, "DbService", db);
             builder.AddComponentParameter(3, "DbFactory", DbFactory);

@@ -9,6 +9,7 @@ using SharedPages.Data.Interface;
 using SharedPages.Interface;
 using SharedPages.Models;
 using SharedPages.Shared;
+using SharedPages.Enums;
 
 namespace SharedPages.Pages.Calculations.ProstheticValve
 {
@@ -477,7 +478,7 @@ namespace SharedPages.Pages.Calculations.ProstheticValve
         {
             // Builds the page by hand with fixed sequence numbers. Each number must stay unique
             // and in order within its method so that re-rendering can match elements.
-            builder.AddContent(0, MenuTypeState.SetMenuType(2));
+            builder.AddContent(0, MenuTypeState.SetMenuType((int)MenusEnum.Calculations));
             builder.OpenElement(1, "div");
             builder.AddAttribute(2, "class", "top-container mar-bot-80");
 

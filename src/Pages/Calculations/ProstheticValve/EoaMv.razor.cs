@@ -9,6 +9,7 @@ using SharedPages.Interface;
 using SharedPages.Models.Prosthetic_Valve;
 using SharedPages.Shared;
 using IndexedDB.Blazor;
+using SharedPages.Enums;
 namespace SharedPages.Pages.Calculations.ProstheticValve
 {
     [Route("/prosthetic-eoa-mv")]
@@ -444,7 +445,7 @@ namespace SharedPages.Pages.Calculations.ProstheticValve
         protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
             // The menu type is set on each render as a side effect of building the content.
-            builder.AddContent(0, MenuTypeState.SetMenuType(2));
+            builder.AddContent(0, MenuTypeState.SetMenuType((int)MenusEnum.Calculations));
             builder.OpenElement(1, "div");
             builder.AddAttribute(2, "class", "top-container mar-bot-80");
 

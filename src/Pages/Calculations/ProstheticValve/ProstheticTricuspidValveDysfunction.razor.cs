@@ -5,6 +5,7 @@ using SharedPages.Data.Interface;
 using SharedPages.Interface;
 using SharedPages.Pages;
 using SharedPages.Shared;
+using SharedPages.Data.Constants;
 
 namespace SharedPages.Pages.Calculations.ProstheticValve
 {
@@ -89,7 +90,7 @@ namespace SharedPages.Pages.Calculations.ProstheticValve
         {
             // Sets the menu type to 0 as a side effect during every render, and renders whatever
             // SetMenuType returns as content.
-            builder.AddContent(0, MenuTypeState.SetMenuType(0));
+            builder.AddContent(0, MenuTypeState.SetMenuType(MenuType.None));
             builder.AddMarkupContent(1, "\r\n\r\n");
             builder.OpenElement(2, "div");
             // The leading space in the class value is kept as given. It has no effect on how CSS

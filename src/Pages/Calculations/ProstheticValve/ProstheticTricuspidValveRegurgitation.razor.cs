@@ -4,6 +4,7 @@ using Microsoft.JSInterop;
 using SharedPages.Interface;
 using SharedPages.Pages;
 using SharedPages.Shared;
+using SharedPages.Data.Constants;
 
 namespace SharedPages.Pages.Calculations.ProstheticValve
 {
@@ -96,7 +97,7 @@ namespace SharedPages.Pages.Calculations.ProstheticValve
         {
             // Called on every render. It resets the menu type to 0 and renders the value
             // SetMenuType returns.
-            builder.AddContent(0, MenuTypeState.SetMenuType(0));
+            builder.AddContent(0, MenuTypeState.SetMenuType(MenuType.None));
             builder.AddMarkupContent(1, "\r\n\r\n");
             builder.OpenElement(2, "div");
             builder.AddAttribute(3, "class", " mar-bot-80");

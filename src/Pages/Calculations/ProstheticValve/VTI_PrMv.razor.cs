@@ -10,6 +10,7 @@ using SharedPages.Interface;
 using SharedPages.Models;
 using SharedPages.Models.Prosthetic_Valve;
 using SharedPages.Shared;
+using SharedPages.Enums;
 
 namespace SharedPages.Pages.Calculations.ProstheticValve;
 
@@ -134,7 +135,7 @@ public class VtiPrmv : ComponentBase
     protected override void BuildRenderTree(RenderTreeBuilder builder)
     {
         // The menu type is set on every render, not once at start-up.
-        builder.AddContent(0, MenuTypeState!.SetMenuType(2));
+        builder.AddContent(0, MenuTypeState!.SetMenuType((int)MenusEnum.Calculations));
 
         builder.OpenElement(1, "div");
         builder.AddAttribute(2, "class", "top-container mar-bot-80");

@@ -13,6 +13,7 @@ using System;
 using System.Linq;
 using System.Net.Http;
 using System.Threading.Tasks;
+using SharedPages.Enums;
 
 namespace SharedPages.Pages.Calculations.RA
 {
@@ -523,7 +524,7 @@ namespace SharedPages.Pages.Calculations.RA
         protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
             // Sets the menu type on each render; the call's return value is added as content.
-            builder.AddContent(0, MenuTypeState.SetMenuType(2));
+            builder.AddContent(0, MenuTypeState.SetMenuType((int)MenusEnum.Calculations));
             builder.OpenComponent<Header>(1);
             builder.AddComponentParameter(2, "DbService", db);
             builder.AddComponentParameter(3, "DbFactory", DbFactory);

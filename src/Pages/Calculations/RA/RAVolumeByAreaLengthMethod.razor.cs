@@ -13,6 +13,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
+using SharedPages.Enums;
 
 namespace SharedPages.Pages.Calculations.RA
 {
@@ -462,7 +463,7 @@ namespace SharedPages.Pages.Calculations.RA
 
         protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
-            builder.AddContent(0, MenuTypeState.SetMenuType(2));
+            builder.AddContent(0, MenuTypeState.SetMenuType((int)MenusEnum.Calculations));
             builder.OpenElement(1, "div");
             builder.AddAttribute(2, "class", "top-container pb-2");
             builder.OpenComponent<Header>(3);

@@ -9,6 +9,7 @@ using SharedPages.Data.Interface;
 using SharedPages.Interface;
 using SharedPages.Models;
 using SharedPages.Shared;
+using SharedPages.Enums;
 
 namespace SharedPages.Pages.Calculations.RA;
 
@@ -460,7 +461,7 @@ public class RAVolumeByBiplane : ComponentBase
     {
         // Sequence numbers are fixed constants so the renderer can match elements between renders.
         // They must stay unique and unchanged for each call site.
-        builder.AddContent(0, MenuTypeState.SetMenuType(2));
+        builder.AddContent(0, MenuTypeState.SetMenuType((int)MenusEnum.Calculations));
         builder.OpenElement(1, "div");
         builder.AddAttribute(2, "class", "top-container");
 

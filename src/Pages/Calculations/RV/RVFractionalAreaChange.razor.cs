@@ -156,7 +156,7 @@ namespace SharedPages.Pages.Calculations.RV
         {
             // Sets the menu type as a side effect during every render; the return value is
             // rendered as content.
-            builder.AddContent(0, MenuTypeState.SetMenuType(2));
+            builder.AddContent(0, MenuTypeState.SetMenuType((int)MenusEnum.Calculations));
             builder.OpenElement(1, "div");
             builder.AddAttribute(2, "class", "top-container  mar-bot-80");
 
