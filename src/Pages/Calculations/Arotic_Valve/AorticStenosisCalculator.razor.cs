@@ -589,7 +589,6 @@ namespace SharedPages.Pages.Calculations.Arotic_Valve
                     form.CardiacOutput = Math.Round((double)form.CardiacOutput, 2, MidpointRounding.AwayFromZero);
                     form.CardicIndex = form.CardiacOutput / form.BsaValue;
                     form.CardicIndex = Math.Round((double)form.CardicIndex, 2, MidpointRounding.AwayFromZero);
-                    form.CardiacOutput = form.CardiacOutput;
 
                     // The bands are: above 1.5 is Mild, 1 to 1.5 inclusive is Moderate, and below
                     // 1 is Severe.
@@ -825,8 +824,6 @@ namespace SharedPages.Pages.Calculations.Arotic_Valve
                     form.CardiacOutput = Math.Round((double)form.CardiacOutput, 2, MidpointRounding.AwayFromZero);
                     form.CardicIndex = form.CardiacOutput / form.BsaValue;
                     form.CardicIndex = Math.Round((double)form.CardicIndex, 2, MidpointRounding.AwayFromZero);
-                    form.CardiacOutput = form.CardiacOutput;
-                    form.CardicIndex = form.CardicIndex;
 
                     // The low-flow low-gradient prompt appears only when LVOT Vmax is below 4, the
                     // mean gradient is below 40 mmHg and AVA by Vmax is below 1. Any other

@@ -280,7 +280,7 @@ namespace SharedPages.Pages.Calculations.LV
             IsHidden = !validheight;
             // BSA outside 0.5–5 m² shows the range warning. A null BSA also fails this comparison
             // and sets the flag.
-            if ((form.BsaValue >= (double?)0.5) && (form.BsaValue <= (double?)5))
+            if ((form.BsaValue >= 0.5) && (form.BsaValue <= 5))
             {
                 BSAInput = false;
             }
@@ -328,7 +328,7 @@ namespace SharedPages.Pages.Calculations.LV
             var culture = CultureInfo.CurrentCulture;
             // Each out-of-range flag is set only for a value that is present and outside its
             // bounds. An empty field never shows the warning.
-            if ((form.BsaValue >= (double?)0.5 && form.BsaValue <= (double?)5) || form.BsaValue == null)
+            if ((form.BsaValue >= 0.5 && form.BsaValue <= 5) || form.BsaValue == null)
             {
                 BSAInput = false;
             }
@@ -341,7 +341,7 @@ namespace SharedPages.Pages.Calculations.LV
             }
 
             // Both cross-sectional areas are accepted from 1 to 500 cm².
-            if ((form.Epicardial >= (double?)1 && form.Epicardial <= (double?)500) || form.Epicardial == null)
+            if ((form.Epicardial >= 1 && form.Epicardial <= 500) || form.Epicardial == null)
             {
                 EpicardialInput = false;
             }
@@ -353,7 +353,7 @@ namespace SharedPages.Pages.Calculations.LV
                 }
             }
 
-            if ((form.Endocardial >= (double?)1 && form.Endocardial <= (double?)500) || form.Endocardial == null)
+            if ((form.Endocardial >= 1 && form.Endocardial <= 500) || form.Endocardial == null)
             {
                 EndocardialInput = false;
             }
@@ -366,7 +366,7 @@ namespace SharedPages.Pages.Calculations.LV
             }
 
             // Both distances are accepted from 1 to 20 cm.
-            if ((form.Apex >= (double?)1 && form.Apex <= (double?)20) || form.Apex == null)
+            if ((form.Apex >= 1 && form.Apex <= 20) || form.Apex == null)
             {
                 ApexInput = false;
             }
@@ -378,7 +378,7 @@ namespace SharedPages.Pages.Calculations.LV
                 }
             }
 
-            if ((form.MitralValue >= (double?)1 && form.MitralValue <= (double?)20) || form.MitralValue == null)
+            if ((form.MitralValue >= 1 && form.MitralValue <= 20) || form.MitralValue == null)
             {
                 MitralvalueInput = false;
             }

@@ -234,7 +234,7 @@ namespace SharedPages.Pages.Calculations.ProstheticValve
             {
                 BSAInput = false;
             }
-            else if (form != null && (double?)form.BsaValue != null)
+            else if (form != null && form.BsaValue != null)
             {
                 BSAInput = true;
             }
@@ -338,7 +338,7 @@ namespace SharedPages.Pages.Calculations.ProstheticValve
             // The result is computed only when every numeric input and the jet choice are present;
             // otherwise the else branch blanks the assessment. Choosing the blank option sets the
             // jet to an empty string, which fails the length test and clears the result.
-            if (form != null && (double?)form.AT != null && (double?)form.AVVTI != null && (double?)form.LVOTVTI is double lvotVti && (double?)form.LvotD != null && (double?)form.BsaValue != null && form.ProstheticAorticJet.Length > 0)
+            if (form != null && form.AT != null && form.AVVTI != null && form.LVOTVTI is double lvotVti && form.LvotD != null && form.BsaValue != null && form.ProstheticAorticJet.Length > 0)
             {
                 // DVI is the LVOT VTI divided by the aortic valve VTI. For example, 20 cm over 50
                 // cm gives 0.4. An aortic VTI of zero makes this a double division by zero, which
@@ -366,7 +366,7 @@ namespace SharedPages.Pages.Calculations.ProstheticValve
                 {
                     // With DVI at or above 0.30 and a long AT, the EOA index is not consulted.
                     // This is the only branch that fills the three extra assessment lines.
-                    case ">3" when dvi >= (double?)0.3 && form.AT >= 100:
+                    case ">3" when dvi >= 0.3 && form.AT >= 100:
                         // These class names are applied to the chart's svg element in
                         // BuildAlgorithmChart, and they pick out which boxes and connectors are
                         // highlighted. Each outcome lists the whole path from the jet box down to
@@ -379,34 +379,34 @@ namespace SharedPages.Pages.Calculations.ProstheticValve
                         break;
                     // The EOA index only separates the two outcomes when AT is below 100 ms, which
                     // is why the next two cases share the same DVI and AT guards.
-                    case ">3" when dvi >= (double?)0.3 && form.AT < 100 && eoaindex <= (double?)0.85:
+                    case ">3" when dvi >= 0.3 && form.AT < 100 && eoaindex <= 0.85:
                         DynamicClass = "box-aa box-ba connect-bacb box-cba box-da box-result";
                         DynamicDygnosis = "Suggests patient-prosthesis mismatch";
                         break;
-                    case ">3" when dvi >= (double?)0.3 && form.AT < 100 && eoaindex > (double?)0.85:
+                    case ">3" when dvi >= 0.3 && form.AT < 100 && eoaindex > 0.85:
                         DynamicClass = "box-aa box-ba connect-bacb box-cbb box-db box-result";
                         DynamicDygnosis = "High Flow";
                         break;
                     // The upper bound is strict, so a DVI of exactly 0.3 belongs to the first band
                     // and never reaches this case.
-                    case ">3" when dvi >= (double?)0.25 && dvi < (double?)0.3 && form.AT < 100 && eoaindex <= (double?)0.85:
+                    case ">3" when dvi >= 0.25 && dvi < 0.3 && form.AT < 100 && eoaindex <= 0.85:
                         DynamicClass = "box-aa box-bb box-cba connect-bbcb box-da box-result";
                         DynamicDygnosis = "Suggests patient-prosthesis mismatch";
                         break;
-                    case ">3" when dvi >= (double?)0.25 && dvi < (double?)0.3 && form.AT < 100 && eoaindex > (double?)0.85:
+                    case ">3" when dvi >= 0.25 && dvi < 0.3 && form.AT < 100 && eoaindex > 0.85:
                         DynamicClass = "box-aa box-bb box-cbb connect-bbcb box-db box-result";
                         DynamicDygnosis = "High Flow";
                         break;
-                    case ">3" when dvi >= (double?)0.25 && dvi < (double?)0.3 && form.AT >= 100:
+                    case ">3" when dvi >= 0.25 && dvi < 0.3 && form.AT >= 100:
                         DynamicClass = "box-aa box-bb box-cc connect-bbcc box-result";
                         DynamicDygnosis = "Suggests prosthetic AV stenosis";
                         break;
                     // Below 0.25 the outcome depends on AT alone. The EOA index is ignored here.
-                    case ">3" when dvi < (double?)0.25 && form.AT >= 100:
+                    case ">3" when dvi < 0.25 && form.AT >= 100:
                         DynamicClass = "box-aa box-bc box-cc connect-bccc box-result";
                         DynamicDygnosis = "Suggests prosthetic AV stenosis";
                         break;
-                    case ">3" when dvi < (double?)0.25 && form.AT < 100:
+                    case ">3" when dvi < 0.25 && form.AT < 100:
                         DynamicClass = "box-aa box-bc box-cd connect-bccd box-result";
                         DynamicDygnosis = "Consider improper LVOT velocity";
                         break;
