@@ -13,9 +13,9 @@ namespace SharedPages.Pages.Search;
 public class Search : ComponentBase
 {
     /// <summary>
-    /// Örnek bir değişken.
+    /// SearchText'in tuttuğu arama metni.
     /// </summary>
-    public string SampleVariable { get; set; }
+    public string SearchTextValue { get; set; }
 
     /// <summary>
     /// Hangi cihaz üzerinde çalışıldığını belirtir.
@@ -64,11 +64,11 @@ public class Search : ComponentBase
     {
         get
         {
-            return SampleVariable;
+            return SearchTextValue;
         }
         set
         {
-            SampleVariable = value;
+            SearchTextValue = value;
             // Every assignment, including each keystroke and Cancel, recomputes FilteredData, so
             // the list is always in step with the text.
             ShowSearchFormulaList();
@@ -94,7 +94,7 @@ public class Search : ComponentBase
         // The backing field is set directly so the SearchText setter does not run. FilteredData
         // therefore stays null until the first keystroke, which the render guards against by
         // checking for empty text.
-        SampleVariable = string.Empty;
+        SearchTextValue = string.Empty;
 
         // This must finish before the favourites are loaded, because SearchFavoriteList picks its
         // storage from IsMobile.
