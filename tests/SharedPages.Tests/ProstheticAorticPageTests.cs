@@ -153,6 +153,20 @@ public class ProstheticAorticPageTests : PageTestContext
         Assert.StartsWith(assessment, cut.Find("#diagnosis_text01").TextContent);
     }
 
+    [Fact]
+    public void JetVelocityAlgorithmDropsAnAssessmentThatNoLongerApplies()
+    {
+        // AT 120 ms, AT/ET = 120/400 = 0.30; DVI = 22/80 = 0.28: May be abnormal.
+        var cut = Render<AlgorithmForIntegrationMultipleParameters>();
+        Type(cut, "#lv-form input", "120", "400", "22", "80");
+        Assert.StartsWith("May be abnormal", cut.Find("#diagnosis_text01").TextContent);
+
+        // DVI = 22/70 = 0.31: this contour has no grade for a DVI >= 0.30.
+        Type(cut, "#lv-form input", null, null, null, "70");
+        Assert.Equal("", cut.Find("#diagnosis_text01").TextContent.Trim());
+        Assert.DoesNotContain("late-case", cut.Find("#ilitial-integration-algo svg").GetAttribute("class"));
+    }
+
     [Theory]
     [InlineData(new[] { "≤0.3cm", "<0.10cm", "<10%", "Large", "<200", "Prominent" }, "both-mild-severe", true)]
     [InlineData(new[] { ">=0.6cm", ">=0.30cm", "30", "Large", "", "" }, "severe-case", false)]
@@ -226,10 +240,10 @@ public class ProstheticAorticPageTests : PageTestContext
     [Fact]
     public async Task JetVelocityAlgorithmResetClearsTheWholeAssessment()
     {
-        // AT/ET = 80/300 = 0.27, early peak; DVI = 22/60 = 0.37 >= 0.30: Normal AVR.
+        // AT/ET = 90/300 = 0.30, early peak; DVI = 22/80 = 0.275 -> 0.28: Possible Stenosis, down to its last line.
         var ajv = Render<AlgorithmForIntegrationMultipleParameters>();
-        Type(ajv, "#lv-form input", "80", "300", "22", "60");
-        Assert.Contains("Normal AVR", ajv.Find("#diagnosis_text01").TextContent);
+        Type(ajv, "#lv-form input", "90", "300", "22", "80");
+        Assert.Contains("Underestimation of jet Doppler velocity", ajv.Find("#diagnosis_text01").TextContent);
         await ajv.InvokeAsync(() => Services.GetRequiredService<ResetFormService>().CallRequestReset());
         ajv.WaitForAssertion(() => Assert.Equal("", ajv.Find("#diagnosis_text01").TextContent.Trim()));
     }

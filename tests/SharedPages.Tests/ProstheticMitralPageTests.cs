@@ -102,6 +102,7 @@ public class ProstheticMitralPageTests : PageTestContext
         await cut.InvokeAsync(() => Services.GetRequiredService<ResetFormService>().CallRequestReset());
         cut.WaitForAssertion(() => Assert.Equal("", SvgClass(cut, "#mr-severity-mvr-algo-svg").Trim()));
         Assert.DoesNotContain("RVol =", cut.Find("#box04_btn01_text02").TextContent);
+        Assert.True(cut.Find("#mrVolumetricModal .modal-save").HasAttribute("disabled"));
     }
 
     [Fact]
@@ -119,6 +120,14 @@ public class ProstheticMitralPageTests : PageTestContext
         cut.WaitForAssertion(() => Assert.Contains("box-b result-boxx", SvgClass(cut, "#prosthetic-residual-algo")));
         var stored = await StoredUserDetails();
         Assert.Equal((150d, 70d, 2d, 15d), (stored.PM_LVDistolic, stored.PM_LVSystolic, stored.PM_LVOTDiameter, stored.PM_LVOTVTI));
+
+        // RVol = 200 - 0.785 * 40 * 2² = 200 - 125.6 = 74.4 mL (>= 60, box c); RF = 74.4 / 200 = 37 % (box b)
+        Fill(cut, "#prostheticFractionCalculatorModal", "300", "100", "2", "40");
+        cut.Find("#prostheticFractionCalculatorModal .modal-save").Click();
+        cut.WaitForAssertion(() => Assert.Contains("box-c box-b result-boxx", SvgClass(cut, "#prosthetic-residual-algo")));
+
+        await cut.InvokeAsync(() => Services.GetRequiredService<ResetFormService>().CallRequestReset());
+        Assert.True(cut.Find("#prostheticFractionCalculatorModal .modal-save").HasAttribute("disabled"));
     }
 
     // ---- rules the pages rest on ----

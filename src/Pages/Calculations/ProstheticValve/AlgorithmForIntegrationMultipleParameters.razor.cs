@@ -678,7 +678,8 @@ namespace SharedPages.Pages.Calculations.ProstheticValve
 
                 // With ET, the jet contour combines AT (cut at 100 ms) with AT/ET (cut at 0.37).
                 // Early peak is AT ≤ 100 with AT/ET ≤ 0.37, late peak is AT > 100 with AT/ET >
-                // 0.37, and the mixed combinations get their own texts.
+                // 0.37, and the mixed combinations get their own texts. AT > 100 with AT/ET ≤ 0.37
+                // and DVI ≥ 0.30 has none, so it clears the assessment in the last branch.
                 if (form.EjectionTime != null && form.EjectionTime > 0)
                 {
                     // Checked before the general early-peak branch. It catches AT exactly 100 with
@@ -924,7 +925,7 @@ namespace SharedPages.Pages.Calculations.ProstheticValve
                             Text18 = "";
                         }
                     }
-                    else if (form.AccelerationTime > 100 && form.ATETValue <= 0.37)
+                    else if (form.AccelerationTime > 100 && form.ATETValue <= 0.37 && form.DVIValue < 0.3)
                     {
                         if (form.DVIValue >= 0.25 && form.DVIValue <= 0.29)
                         {
@@ -1236,11 +1237,15 @@ namespace SharedPages.Pages.Calculations.ProstheticValve
             Text7 = "";
             Text8 = "";
             Text9 = "";
+            Text10 = "";
+            Text11 = "";
+            Text12 = "";
             Text13 = "";
             Text14 = "";
             Text15 = "";
             Text16 = "";
             Text17 = "";
+            Text18 = "";
             BSAHighlightClass = "";
             // UserDetail is dereferenced here before the null check below, so it is assumed to be
             // set by this point, which GetUserDetails ensures.

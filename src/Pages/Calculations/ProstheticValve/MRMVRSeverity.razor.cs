@@ -1082,6 +1082,8 @@ namespace SharedPages.Pages.Calculations.ProstheticValve
         {
             IsValidCriteria = false;
             IsValidBtn = false;
+            IsValidVolumetricBtn = false;
+            AREROValidBtn = false;
             ArVtiInput = false;
             ArVmaxInput = false;
             AliasingInput = false;

@@ -319,7 +319,7 @@ namespace SharedPages.Pages.Calculations.ProstheticValve
                 }
                 else if (RVol >= 60 && RF >= 30 && RF <= 50)
                 {
-                    CalculatorState = "box-c box-a result-boxx";
+                    CalculatorState = "box-c box-b result-boxx";
                 }
             }
         }
@@ -409,6 +409,7 @@ namespace SharedPages.Pages.Calculations.ProstheticValve
             form = new ResidualMitralForm();
             fractionForm = new ResidualMitralModalForm();
             EnableFractionButton = false;
+            IsValidFractionBtn = false;
             ResetFormulaValue();
             StateHasChanged();
         }
