@@ -305,12 +305,9 @@ namespace SharedPages.Shared
 
         protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
-            builder.OpenElement(0, "CustomLoader");
-            // This passes the literal text "isLoading", not the field's value, as an attribute on
-            // a plain element named CustomLoader.
-            builder.AddAttribute(1, "IsLoading", "isLoading");
-            builder.AddAttribute(2, ScopeId);
-            builder.CloseElement();
+            builder.OpenComponent<CustomLoader>(0);
+            builder.AddAttribute(1, "IsLoading", isLoading);
+            builder.CloseComponent();
             if (MenuTypeState == null)
             {
                 return;

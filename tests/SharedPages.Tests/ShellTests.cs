@@ -113,6 +113,17 @@ public class ShellTests : PageTestContext
     }
 
     [Fact]
+    public void BottomBarShowsItsLoaderUntilItHasLoaded()
+    {
+        var isDevice = JSInterop.Setup<bool>("isDevice");
+        var bar = Render<NavMenu>();
+        Assert.NotNull(bar.Find(".spinner-border"));
+
+        isDevice.SetResult(false);
+        bar.WaitForAssertion(() => Assert.Empty(bar.FindAll(".spinner-border")));
+    }
+
+    [Fact]
     public async Task ResetClearsOnlyThePageOnScreen()
     {
         var left = Render<RVEF3D>();
